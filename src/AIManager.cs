@@ -38,7 +38,7 @@ public class AIManager : MonoBehaviour
     /// </summary>
     public void InitializeAIs()
     {
-        List<string> names=NameCreater.GetName(this.transform.childCount);
+        List<string> names=NameCreater.GetName(this.transform.childCount, this.transform.childCount / 10);
 
         this.aIControllers.Clear();
         NpcNameList.Clear();

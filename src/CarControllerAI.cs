@@ -340,7 +340,7 @@ public class CarControllerAI : MonoBehaviour
         }
     }
 
-    private void TurnRightAI()
+    protected void TurnRightAI()
     {
         if (!this.isStart)
         {
@@ -372,7 +372,7 @@ public class CarControllerAI : MonoBehaviour
         }
     }
 
-    private void TurnLeftAI()
+    protected void TurnLeftAI()
     {
         if (!this.isStart)
         {
@@ -504,7 +504,7 @@ public class CarControllerAI : MonoBehaviour
         }
     }
 
-    private void CarDrift(Single timedelta)
+    protected void CarDrift(Single timedelta)
     {
         switch (this.carState)
         {

@@ -1,0 +1,5 @@
+public enum AiBigState
+{
+    AI,
+    Player,
+}

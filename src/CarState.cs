@@ -1,0 +1,10 @@
+public enum CarState
+{
+    Move,
+    DriftLeft,
+    DriftRight,
+    Fly,
+    Invalid,
+    Die,
+    Finish,
+}

@@ -1,0 +1,5 @@
+public enum PlayerTypeEnum
+{
+    Player,
+    NPC,
+}

@@ -1,0 +1,8 @@
+public enum WeatherType
+{
+    normal = 0,
+    rain,
+    snow,
+    fog,
+    night,
+}

@@ -1,0 +1,93 @@
+// Stand-in for UnityEngine (the Unity engine is the host and is not here): WWW / UnityWebRequest over one HttpClient, AndroidJavaObject records.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    // Real HTTP; HttpClient's default proxy honours HTTP_PROXY / HTTPS_PROXY / NO_PROXY.
+    // A coroutine that yields it waits (wall clock) for the answer, so it arrives within the frame.
+    public class WWW : CustomYieldInstruction
+    {
+        internal static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        readonly Task m_Task;
+        byte[] m_Bytes = new byte[0];
+        string m_Error;
+
+        public WWW(string url) : this(url, null) { }
+        public WWW(string url, byte[] postData)
+        {
+            m_Task = Run(url, postData);
+        }
+        internal static async Task<(byte[], string)> Send(string url, byte[] postData)
+        {
+            try
+            {
+                HttpResponseMessage r = postData == null ? await Client.GetAsync(url)
+                    : await Client.PostAsync(url, new ByteArrayContent(postData));
+                byte[] b = await r.Content.ReadAsByteArrayAsync();
+                return (b, r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase);
+            }
+            catch (Exception e) { return (new byte[0], e.Message); }
+        }
+        async Task Run(string u, byte[] post) { (m_Bytes, m_Error) = await Send(u, post); }
+        public bool isDone { get { return m_Task.IsCompleted; } }
+        public string error { get { return isDone ? m_Error : null; } }
+        public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public Texture2D texture { get { return new Texture2D(); } }
+        public override bool keepWaiting { get { m_Task.Wait(); return false; } }
+    }
+
+    // No device here: each call is recorded (Calls) and printed; results are default(T).
+    public class AndroidJavaObject : IDisposable
+    {
+        public static readonly List<string> Calls = new List<string>();
+        readonly string m_Name;
+        public AndroidJavaObject(string className, params object[] args) { m_Name = className; Record("new", args); }
+        protected void Record(string what, object[] args)
+        {
+            string line = "AndroidJava " + m_Name + "." + what + "(" + string.Join(", ", args ?? new object[0]) + ")";
+            Calls.Add(line);
+            Debug.Log(line);
+        }
+        public void Call(string method, params object[] args) { Record(method, args); }
+        public T Call<T>(string method, params object[] args) { Record(method, args); return default(T); }
+        public void CallStatic(string method, params object[] args) { Record(method, args); }
+        public T CallStatic<T>(string method, params object[] args) { Record(method, args); return default(T); }
+        public T Get<T>(string field) { Record("get " + field, null); return default(T); }
+        public T GetStatic<T>(string field) { Record("get " + field, null); return default(T); }
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        internal byte[] m_Bytes = new byte[0];
+        public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
+    }
+    public class UnityWebRequest : IDisposable
+    {
+        public string url;
+        public DownloadHandler downloadHandler = new DownloadHandler();
+        public string error { get; private set; }
+        public bool isDone { get; private set; }
+        public static UnityWebRequest Get(string url) { return new UnityWebRequest { url = url }; }
+        public AsyncOperation SendWebRequest()
+        {
+            (downloadHandler.m_Bytes, error) = WWW.Send(url, null).Result;
+            isDone = true;
+            AsyncOperation op = new AsyncOperation();
+            op.Finish();
+            return op;
+        }
+        public void Dispose() { }
+    }
+}

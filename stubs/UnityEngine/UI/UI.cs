@@ -1,0 +1,117 @@
+// Stand-in for UnityEngine.UI (the Unity engine is the host and is not here): Text, Image, Button, Slider, Toggle, InputField, ScrollRect, CanvasGroup - plain records.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        [SerializeField] float m_FillAmount = 1f;
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+        public void SetNativeSize()
+        {
+            if (sprite != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+        }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        // A click (the host's "click PATH"): only an active, enabled, interactable button reacts.
+        public void Press()
+        {
+            if (isActiveAndEnabled && interactable) m_OnClick.Invoke();
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        public float minValue;
+        public float maxValue = 1f;
+        [SerializeField] float m_Value;
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        [SerializeField] bool m_IsOn = true;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [SerializeField] string m_Text = "";
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                value = value ?? "";
+                if (m_Text == value) return;
+                m_Text = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public bool vertical = true;
+    }
+}
