@@ -39,6 +39,11 @@ public class AiLogic : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (aIController.canFollow && canRotate)
+        {
+            NearHaveProp();
+            AiStateChange();
+        }
     }
 
     public void SetRank(int rank)

@@ -61,6 +61,9 @@ public class CameraCtrl : MonoBehaviour
 
     public void InitMenu()
     {
+        cameraState = CameraState.menu;
+        mainCamera.transform.position = menuTransform.position;
+        mainCamera.transform.eulerAngles = menuTransform.eulerAngles;
     }
 
     public void WaitForRun()

@@ -97,7 +97,6 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void SetMenu()
     {
-        gameState = GameState.MENU;
         istart = false;
         ReveiveCount = 0;
         Progress = 0;
@@ -106,7 +105,12 @@ public class GameController : MonoBehaviour
         player.SetSkin(playerSkin);
         player.IsStart = false;
         followers[0].autoFollow = false;
-        player.ReviveAttachToRoad();
+        //比赛过后把玩家放回起点
+        if (gameState != GameState.MENU)
+        {
+            player.ReviveAttachToRoad();
+        }
+        gameState = GameState.MENU;
         AIManager.Instance.Reset();
         CameraCtrl.Instance.InitMenu();
         killTip.SetActive(false);

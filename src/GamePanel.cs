@@ -93,6 +93,7 @@ public class  GamePanel:BasePanel
     bool isGameStart;
     void GameProgress()
     {
+        carDeltaPos = carTrans.position - startPos;
         if(gameModel ==GameModel.Story ||gameModel== GameModel.Multiplayer)
         {
             // Uses Manhattan distance on x and z, clamped to 0-100%. For example, 30 covered of

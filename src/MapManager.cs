@@ -164,6 +164,8 @@ public class MapManager : MonoBehaviour
         //根据关卡获取地图
         int curMapIndex = curLevel % maps.Length;
         int curThemeIndex = curLevel / (4) % themes.Length;
+        SetMap(curMapIndex);
+        SetTheme(curThemeIndex);
     }
 
     public Texture2D[] texture2Ds;
@@ -172,6 +174,8 @@ public class MapManager : MonoBehaviour
     public int curLevel;
     public void SetNextLevel()
     {
+        curLevel++;
+        PlayerPrefs.SetInt("GameLevel", curLevel);
     }
 
     private void Start()

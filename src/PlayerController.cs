@@ -108,6 +108,9 @@ public class PlayerController : MonoBehaviour
 
     void Awake()
     {
+        _Instance = this;
+        rig = GetComponent<Rigidbody>();
+        initialLocalPos = transform.localPosition;
     }
 
     void Start()
@@ -119,6 +122,7 @@ public class PlayerController : MonoBehaviour
         fallingSpeed = 2;
         fallingSpeedIncreaseCoef = 0.01f;
         balanceFlyTime = 1;
+        initialFallingSpeed = fallingSpeed;
     }
 
     void Update()
