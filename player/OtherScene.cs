@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class OtherScene
+{
+    public static void Build(GameObject scripts, Transform ui)
+    {
+    }
+}
