@@ -1,5 +1,5 @@
 // The scenes, built in code as the editor's scene files would hold them: Loading, then Game with the
-// UI canvas, the "Scripts" object and each part of the game (see the Build* files beside this one).
+// UI canvas, the "Scripts" object and each part of the game (see the *Scene files beside this one).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +27,8 @@ public static class Scenes
         Transform panel = Build.Go("Panel", canvas, true).transform;
         GameObject scripts = Build.Go("Scripts");
         MenuScene.Build(scripts, panel);
+        ShopScene.Build(scripts, panel);
+        PanelsScene.Build(scripts, panel);
         CarRaceScene.Build(scripts, panel);
         SlideScene.Build(scripts, canvas);
         OtherScene.Build(scripts, canvas);

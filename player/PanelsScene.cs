@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class PanelsScene
+{
+    public static void Build(GameObject scripts, Transform ui)
+    {
+    }
+}
