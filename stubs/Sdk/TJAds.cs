@@ -64,7 +64,8 @@ namespace TJ.DevKit
 public static class TJCfg
 {
     public static bool adOpen = true;
-    public static int testPrice = 0;
+    // The SDK's online config; a run may set it through TJCFG_TESTPRICE.
+    public static int testPrice = int.TryParse(Environment.GetEnvironmentVariable("TJCFG_TESTPRICE"), out int p) ? p : 0;
 }
 
 public static class TJApp

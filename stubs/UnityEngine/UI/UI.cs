@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (the Unity engine is the host and is not here): Text, Image, Button, Slider, Toggle, InputField, ScrollRect, CanvasGroup - plain records.
+// Stand-in for UnityEngine.UI (the Unity engine is the host and is not here): Text, Image, Button, Slider, Toggle, InputField, ScrollRect (mouse drag), CanvasGroup - plain records.
 using System;
 using UnityEngine.Events;
 
@@ -112,6 +112,19 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
+        public RectTransform content;
+        public bool horizontal = true;
         public bool vertical = true;
+        Vector3 m_Last;
+        // A held mouse drags the content (no pointer hit test here).
+        void Update()
+        {
+            if (content != null && Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0))
+            {
+                Vector3 d = Input.mousePosition - m_Last;
+                content.anchoredPosition += new Vector2(horizontal ? d.x : 0f, vertical ? d.y : 0f);
+            }
+            m_Last = Input.mousePosition;
+        }
     }
 }
