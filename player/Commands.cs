@@ -39,7 +39,7 @@ public static class Commands
                     Host.Frames(1);
                     break;
                 case "click":
-                    Find(w[1]).GetComponent<Button>().Press();
+                    Find(w[1]).GetComponentInParent<Button>().Press();
                     break;
                 case "send":
                     Send(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);

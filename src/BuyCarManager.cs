@@ -72,7 +72,7 @@ public class BuyCarManager : MonoBehaviour
     public double getCarCoinPrice(int level)
     {
         int buyCount = PlayerPrefs.GetInt("CarBuyCount" + level, 0);
-        return Math.Floor(100 * Math.Pow(2, level - 1) * Math.Pow(1.07, buyCount) * (1 - discount));
+        return Math.Floor(100 * Math.Pow(2, level - 1) * Math.Pow(1.07, buyCount) * (1 - Math.Round(discount, 2)));
     }
 
     public int getCarDiamondPrice(int level)

@@ -29,6 +29,7 @@ public class SlotPanel : MonoBehaviour
         for (int i = 0; i < slotCount; i++)
         {
             SlotItem slot = Instantiate(slotItem);
+            slot.name = "Slot" + i;
             slot.transform.SetParent(slotRoot, false);
             slot.gameObject.SetActive(true);
             slot.GetComponent<Button>().onClick.AddListener(() => SlotClick(slot));
