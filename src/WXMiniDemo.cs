@@ -4,10 +4,12 @@ using UnityEngine.UI;
 public class WXMiniDemo : MonoBehaviour {
 
     public Image iconImage;
+    public string gameKey, weixinKey;
     // Use this for initialization
     void Start()
     {
         LORVOTECBase.Instance.Setup();
+        BelviNia.TJIOS.MonoSingleton<WXMiniController>.Instance.InitWXMini(gameKey, weixinKey);
     }
 
     // Update is called once per frame

@@ -54,13 +54,15 @@ namespace UnityEngine
             Init(c);
             return c;
         }
-        // Unity's serializer: null lists, arrays, strings and [Serializable] class fields get a value.
-        static void Init(object o)
+        // Unity's serializer: null lists, arrays, strings and [Serializable] class fields (nested too) get a value.
+        static void Init(object o, int depth = 0)
         {
             foreach (FieldInfo f in Fields(o.GetType()))
             {
                 if (f.FieldType.IsValueType || f.GetValue(o) != null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
-                f.SetValue(o, Default(f.FieldType));
+                object v = Default(f.FieldType);
+                if (depth < 7 && UserClass(f.FieldType)) Init(v, depth + 1);
+                f.SetValue(o, v);
             }
         }
         static object Default(Type t)

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    // Real HTTP; HttpClient's default proxy honours HTTP_PROXY / HTTPS_PROXY / NO_PROXY.
+    // Real HTTP through the proxy HTTP_PROXY names (a listener on this machine); without one the host is offline.
     // A coroutine that yields it waits (wall clock) for the answer, so it arrives within the frame.
     public class WWW : CustomYieldInstruction
     {
@@ -22,6 +22,8 @@ namespace UnityEngine
         }
         internal static async Task<(byte[], string)> Send(string url, byte[] postData)
         {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy")))
+                return (new byte[0], "offline: no HTTP_PROXY");
             try
             {
                 HttpResponseMessage r = postData == null ? await Client.GetAsync(url)
