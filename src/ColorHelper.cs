@@ -13,6 +13,11 @@ public class ColorHelper : MonoBehaviour {
     public scenecolorData m_scenecolorData;
     private void Awake()
     {
+        roadTextureDic = new Dictionary<string, Texture2D>();
+        foreach (Texture2D t in roadTextures)
+        {
+            roadTextureDic[t.name] = t;
+        }
     }
 
     /// <summary>
@@ -20,6 +25,8 @@ public class ColorHelper : MonoBehaviour {
     /// </summary>
     public void RandomColor()
     {
+        m_camera.backgroundColor = camColor[Random.Range(0, camColor.Count)];
+        m_roadMat.color = roadColor[Random.Range(0, roadColor.Count)];
     }
 
     /// <summary>
@@ -28,7 +35,7 @@ public class ColorHelper : MonoBehaviour {
     /// <param name="scenecolorId"></param>
     public void LoadEnvironment(int scenecolorId)
     {
-        // A missing id falls back to RandomColor and leaves the scene unchanged.
+        // A missing id falls back to RandomColor.
         m_scenecolorData = Table<scenecolorData>.Find(scenecolorId);
         if (m_scenecolorData==null)
         {
