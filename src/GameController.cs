@@ -65,7 +65,7 @@ public class GameController : MonoBehaviour
     {
         if (gameState == GameState.MENU)
         {
-            if (Input.GetMouseButtonDown(0) || Input.anyKeyDown)
+            if (Input.GetMouseButtonDown(0))
             {
                 StartRace();
             }

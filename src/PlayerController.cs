@@ -475,6 +475,7 @@ public class PlayerController : MonoBehaviour
         //清理参数
         parentFollower.motion.rotationOffset = Vector3.zero;
 
+        transform.DOKill();
         transform.SetParent(rotationCenter);
         transform.localPosition = initialLocalPos;
         transform.localEulerAngles = Vector3.zero;
