@@ -25,13 +25,6 @@ public static class PanelsScene
 
         RotateSelfPro wheel = B.Go("RotateSelfPro", ui, true).AddComponent<RotateSelfPro>();
         wheel.zhizhen = B.Go("zhizhen", ui, true).transform;
-
-        // Till the slide race's scene part builds these: its SoundManger prefab and its GameController
-        // (whose Awake takes over Instance) that holds the car panels' shared fields.
-        B.Fill(B.Prefab("SoundManger").AddComponent<SoundManger>());
-        GameObject gc = B.Go("CarPanelsFields");
-        gc.SetActive(false);
-        GameController.Instance = gc.AddComponent<GameController>();
     }
 
     static T Load<T>(string panel) where T : Component

@@ -202,16 +202,15 @@ namespace UnityEngine.SceneManagement
         internal static void Reset() { s_Active = null; s_Pending = null; s_Op = null; }
         public static Scene GetActiveScene() { return new Scene { m_Name = s_Active }; }
         public static void LoadScene(string name) { s_Pending = name; s_Op = null; }
-        public static AsyncOperation LoadSceneAsync(string name) { s_Pending = name; s_Op = new AsyncOperation(); return s_Op; }
+        public static AsyncOperation LoadSceneAsync(string name) { s_Pending = name; s_Op = new AsyncOperation { m_Progress = 0.9f }; return s_Op; }
 
-        // End of each frame: a pending load happens (async: progress climbs to 0.9 and waits for allowSceneActivation).
+        // End of each frame: a pending load happens (async: scenes are built in code, so it is at 0.9 at once and waits for allowSceneActivation).
         internal static void EndOfFrame()
         {
             if (s_Pending == null) return;
             AsyncOperation op = s_Op;
             if (op != null)
             {
-                if (op.m_Progress < 0.9f) { op.m_Progress = Mathf.Min(0.9f, op.m_Progress + 0.3f); return; }
                 if (!op.allowSceneActivation) return;
             }
             string name = s_Pending;
