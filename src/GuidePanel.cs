@@ -15,10 +15,4 @@ public class GuidePanel : MonoBehaviour
         hand.localScale = Vector3.one;
         hand.DOScale(1.2f, 0.5f).SetLoops(-1);
     }
-
-    public void CloseGuide()
-    {
-        hand.DOKill();
-        gameObject.SetActive(false);
-    }
 }

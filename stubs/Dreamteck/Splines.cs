@@ -44,11 +44,6 @@ namespace Dreamteck.Splines
         Vector3[] samples;
         float[] dist;
 
-        public SplinePoint[] GetPoints()
-        {
-            return (SplinePoint[])points.Clone();
-        }
-
         public void SetPoints(SplinePoint[] points)
         {
             this.points = points;

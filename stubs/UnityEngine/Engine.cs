@@ -26,7 +26,6 @@ namespace UnityEngine
         public virtual bool isDone { get { return m_Done; } }
         public virtual float progress { get { return m_Done ? 1f : m_Progress; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { m_Done = true; m_Progress = 1f; completed?.Invoke(this); }
     }
@@ -313,10 +312,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour mb, string name)
         {
             s_Invokes.RemoveAll(e => e.mb == (object)mb && (name == null || e.name == name));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return s_Invokes.Exists(e => e.mb == (object)mb && (name == null || e.name == name));
         }
         static void RunInvokes()
         {

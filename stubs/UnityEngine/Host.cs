@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Host
     {
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-        static readonly List<string> s_SceneOrder = new List<string>();
         internal static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
         static bool s_FirstSceneLoaded;
         public static Action<string> Log = s => Console.Out.WriteLine(s);
@@ -25,10 +24,8 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build)
         {
-            if (!s_Scenes.ContainsKey(name)) s_SceneOrder.Add(name);
             s_Scenes[name] = build;
         }
-        internal static int SceneIndex(string name) { return s_SceneOrder.IndexOf(name); }
 
         // Destroys the old world (DontDestroyOnLoad objects stay), builds the scene, runs Awake/OnEnable.
         public static void LoadScene(string name)
@@ -118,7 +115,6 @@ namespace UnityEngine
         {
             Engine.Reset();
             s_Scenes.Clear();
-            s_SceneOrder.Clear();
             Prefabs.Clear();
             s_FirstSceneLoaded = false;
             Errors.Clear();
@@ -129,7 +125,6 @@ namespace UnityEngine
             Physics.Reset();
             Handheld.VibrateCount = 0;
             AndroidJavaObject.Calls.Clear();
-            Application.OpenedURLs.Clear();
         }
     }
 
@@ -176,11 +171,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isEditor { get { return false; } }
-        public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
-        public static readonly List<string> OpenedURLs = new List<string>();
-        public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 }
 
@@ -190,7 +180,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_Name;
         public string name { get { return m_Name; } }
-        public int buildIndex { get { return Host.SceneIndex(m_Name); } }
     }
 
     public static class SceneManager

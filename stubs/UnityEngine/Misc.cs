@@ -30,7 +30,6 @@ namespace UnityEngine
         public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
         public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
-        public static void LogException(Exception e) { Host.Exception(e); }
     }
 
     public static class Time

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (the Unity engine is the host and is not here): WWW / UnityWebRequest over one HttpClient, AndroidJavaObject records.
+// Stand-in for UnityEngine (the Unity engine is the host and is not here): WWW over one HttpClient, AndroidJavaObject records.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -70,26 +70,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler
-    {
-        internal byte[] m_Bytes = new byte[0];
-        public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
-    }
-    public class UnityWebRequest : IDisposable
-    {
-        public string url;
-        public DownloadHandler downloadHandler = new DownloadHandler();
-        public string error { get; private set; }
-        public bool isDone { get; private set; }
-        public static UnityWebRequest Get(string url) { return new UnityWebRequest { url = url }; }
-        public AsyncOperation SendWebRequest()
-        {
-            (downloadHandler.m_Bytes, error) = WWW.Send(url, null).Result;
-            isDone = true;
-            AsyncOperation op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
-        public void Dispose() { }
-    }
+    // Only named in a `using`.
+    internal class Placeholder { }
 }

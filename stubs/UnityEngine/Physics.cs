@@ -144,8 +144,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public int contactCount { get { return contacts.Length; } }
-        public ContactPoint GetContact(int index) { return contacts[index]; }
     }
 
     public struct LayerMask
@@ -157,7 +155,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
         public static int NameToLayer(string name) { return string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(s_Names, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
         public static int GetMask(params string[] names)
         {
             int m = 0;
@@ -180,7 +177,6 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { s_Ignore[layer1, layer2] = s_Ignore[layer2, layer1] = ignore; }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignore[layer1, layer2]; }
 
         // Back to a fresh world (the host's reset): no contacts, no ignored layer pairs.
         internal static void Reset()

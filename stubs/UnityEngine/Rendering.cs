@@ -86,7 +86,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; }
         public void Update(float deltaTime) { }
         public void SetBool(string name, bool value) { m_Params[name] = value; }
-        public bool GetBool(string name) { return m_Params.TryGetValue(name, out object v) && (bool)v; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State }; }
     }
 

@@ -29,7 +29,6 @@ namespace UnityEngine.Events
         {
             m_Calls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
-        public int GetPersistentEventCount() { return m_Calls.Count; }
 
         // Persistent calls: 0 or 1 parameter; the constant argument is parsed to the parameter's type,
         // else the event's own value is passed.

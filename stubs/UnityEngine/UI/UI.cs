@@ -96,7 +96,6 @@ namespace UnityEngine.UI
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public string text
         {
             get { return m_Text; }
