@@ -124,6 +124,7 @@ public static class SlideScene
         List<Text> coins = new List<Text>();
         gc.menuUI = B.Go("SlideMenu", ui, true);
         coins.Add(B.Text(gc.menuUI.transform, "Coins"));
+        B.Button(gc.menuUI.transform, "StartBtn", gc, "StartRace");
         NamePanel np = B.Go("NamePanel", gc.menuUI.transform, true).AddComponent<NamePanel>();
         np.inputField = B.Add<InputField>(np.transform, "NameInput");
         Text label = B.Text(np.inputField.transform, "Text");

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Dreamteck.Splines;
 
 /// <summary>
-/// Slide race flow: menu -> (tap) race -> revive / game over / level complete -> menu.
+/// Slide race flow: menu -> (start button) race -> revive / game over / level complete -> menu.
 /// Also holds the few fields the car panels share.
 /// </summary>
 public class GameController : MonoBehaviour
@@ -63,17 +64,13 @@ public class GameController : MonoBehaviour
 
     void Update()
     {
-        if (gameState == GameState.MENU)
-        {
-            if (Input.GetMouseButtonDown(0))
-            {
-                StartRace();
-            }
-            return;
-        }
         if (istart)
         {
-            UpdateRank();
+            //过终点线后名次不再变
+            if (gameState != GameState.LEVELCOMPLETE)
+            {
+                UpdateRank();
+            }
             uiProgress.SliderProgress.value = (float)followers[0].result.percent;
         }
     }
@@ -93,10 +90,16 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// 回到开始界面：玩家和NPC回到起点，等待点击开始
+    /// 回到开始界面：玩家和NPC回到起点，等待点击开始（过关后换成新关卡的地图和主题）
     /// </summary>
     public void SetMenu()
     {
+        if (gameState == GameState.LEVELCOMPLETE)
+        {
+            MapManager map = MapManager.Instance;
+            map.SetMap(map.curLevel % map.maps.Length);
+            map.SetTheme(map.curLevel / 4 % map.themes.Length);
+        }
         istart = false;
         ReveiveCount = 0;
         Progress = 0;
@@ -117,7 +120,7 @@ public class GameController : MonoBehaviour
         ShowUI(menuUI);
     }
 
-    void StartRace()
+    public void StartRace()
     {
         gameState = GameState.PLAYING;
         istart = true;
@@ -132,17 +135,18 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// 按进度排序，第一名在前；NPC头顶显示名次
+    /// 按进度排序，第一名在前，进度相同（到了终点）的保持上一帧的先后；NPC头顶显示名次
     /// </summary>
     void UpdateRank()
     {
+        List<PlayerRankData> last = new List<PlayerRankData>(NPCAndPlayerRankList);
         NPCAndPlayerRankList.Clear();
         NPCAndPlayerRankList.Add(new PlayerRankData { PlayerName = NameCreater.GetPlayerName(), PlayerPercent = followers[0].result.percent, PlayerTransform = player.transform, PlayerTypeEnum = PlayerTypeEnum.Player });
         foreach (AIController ai in AIManager.Instance.aIControllers)
         {
             NPCAndPlayerRankList.Add(new PlayerRankData { PlayerName = ai.nameText.text, PlayerPercent = ai.follower.result.percent, PlayerTransform = ai.transform, PlayerTypeEnum = PlayerTypeEnum.NPC });
         }
-        NPCAndPlayerRankList.Sort((a, b) => b.PlayerPercent.CompareTo(a.PlayerPercent));
+        NPCAndPlayerRankList = NPCAndPlayerRankList.OrderByDescending(r => r.PlayerPercent).ThenBy(r => last.FindIndex(l => l.PlayerTransform == r.PlayerTransform)).ToList();
         for (int i = 0; i < NPCAndPlayerRankList.Count; i++)
         {
             if (NPCAndPlayerRankList[i].PlayerTypeEnum == PlayerTypeEnum.NPC)
@@ -156,7 +160,6 @@ public class GameController : MonoBehaviour
     {
         gameState = GameState.LEVELCOMPLETE;
         istart = false;
-        UpdateRank();
         TGAnalyzeEventHelp.AnalyzeLevelFinish(LevelName());
         MapManager.Instance.SetNextLevel();
         ShowUI(uiRank.gameObject);

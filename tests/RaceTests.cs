@@ -40,7 +40,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void StoryRaceWinPaysRowDiamondsAndTriplesByAd()
+    public void StoryRaceWinPaysRowDiamondsTriplesByAdAndTheNextRaceWins()
     {
         Harness.Load();
         Assert.Contains("TimerTxt: 2", Harness.Run("frames 2", "click " + Main + "StoryBtn", "frames 60", "show Canvas/Panel/GamePanel(Clone)"));
@@ -52,6 +52,13 @@ public class RaceTests
         Assert.Contains("rewardDiamondTxt: x5", shown);
         Assert.Equal(2, GameData.Instance.currentLevelID);
         Assert.Contains("diamondTxt: 25", Harness.Run("click Canvas/Panel/ResultPanel(Clone)/tripleBtn", "frames 60", "show " + Main));
+        Harness.Run("click " + Main + "StoryBtn", "frames 125");
+        Drive(99);
+        RunUntil(() => Map.car.isFinish);
+        Assert.Contains("victoryImg/Text: 胜利", Harness.Run("frames 80", "show Canvas/Panel/ResultPanel(Clone)"));
+        Assert.Equal(3, GameData.Instance.currentLevelID);
+        Assert.Equal(GameController.GameState.MENU, GameController.gameState);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Empty(Host.Errors);
     }
 
@@ -93,7 +100,7 @@ public class RaceTests
         string shown = Harness.Run("show Canvas/Panel/ClgResultPanel(Clone)");
         Assert.Contains("coinTxt: " + MyExtension.FormatNum(150m * coins, 2), shown);
         Assert.Contains("diamondTxt: " + diamonds, shown);
-        float length = ((GamePanel)UIManager.Instance.GetPanel(PanelType.GamePanel)).roadLength;
+        float length = GameData.Instance.roadLength;
         Assert.True(length > 200);
         Assert.Contains("lengthTxt: " + MyExtension.DistanceToString(length), shown);
         Assert.Empty(Host.Errors);

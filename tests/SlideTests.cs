@@ -5,7 +5,7 @@ using Xunit;
 
 public class SlideTests
 {
-    const string Tap = "mouse down 540 960";
+    const string StartBtn = "click Canvas/SlideMenu/StartBtn";
     // Drags far right (tilt past toFlyAngle: flight), then steers the glide off the slide.
     static readonly string[] FlyOff = { "mouse down 540 960", "mouse move 1080 960", "frames 3", "mouse move 0 960", "mouse up 0 960" };
 
@@ -15,7 +15,7 @@ public class SlideTests
     static void StartRace()
     {
         Harness.Load("Game");
-        Harness.Run(Tap, "mouse up 540 960", "wait 2");
+        Harness.Run(StartBtn, "wait 2");
     }
 
     // Runs 0.1 s steps (at most 10 s) until done() holds.
@@ -41,12 +41,12 @@ public class SlideTests
     }
 
     [Fact]
-    public void RaceWithoutInputEndsInPoolAndSavesNextLevel()
+    public void RacesWithoutInputEndInPoolAndTheNextRunsOnTheNextLevelsMap()
     {
         Harness.Load("Game");
         Assert.Contains("SlideMenu/NamePanel/NameInput/Text: 高手请改名", Harness.Run("key Space", "frames 2", "show Canvas/SlideMenu"));
         Assert.Equal(GameController.GameState.MENU, GameController.gameState);
-        Assert.Contains("LevelStart level1", Harness.Run(Tap, "mouse up 540 960", "frames 2"));
+        Assert.Contains("LevelStart level1", Harness.Run(StartBtn, "frames 2"));
         Harness.Run("wait 15");
         Until(() => Gc.uiRank.gameObject.activeSelf);
         Assert.Equal(GameController.GameState.LEVELCOMPLETE, GameController.gameState);
@@ -57,6 +57,43 @@ public class SlideTests
         Assert.Equal(pool.GetChild(0).position.y, Player.transform.position.y, 1);
         Assert.InRange(Player.transform.position.z - pool.position.z, -12, 12);
         Assert.Equal(1f, Time.timeScale);
+
+        Harness.Run("click Canvas/SlideRank", "frames 1");
+        Assert.Equal("Slide2(Clone)", MapManager.Instance.GetCurMap().name);
+        Assert.Equal(1, MapManager.Instance.themeStartParent.childCount);
+        Assert.Contains("LevelStart level2", Harness.Run(StartBtn, "wait 15"));
+        Until(() => Gc.uiRank.gameObject.activeSelf);
+        Assert.Equal(2, PlayerPrefs.GetInt("GameLevel"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void BoardShowsTheOrderWhenThePlayerCrossesTheFinishLine()
+    {
+        StartRace();
+        Harness.Run(FlyOff);
+        WaitFor(GameController.GameState.REVIVE);
+        Harness.Run("wait 3", "click Canvas/SlideRevive/ReviveBtn");
+        // Racers past the scene's finish line (percent 0.95) in crossing order, the player, then the rest by progress.
+        List<AIController> ais = AIManager.Instance.aIControllers;
+        List<string> order = new List<string>();
+        for (int i = 0; i < 3000 && GameController.gameState == GameController.GameState.PLAYING; i++)
+        {
+            Harness.Run("frames 1");
+            if (GameController.gameState == GameController.GameState.PLAYING)
+            {
+                order.AddRange(ais.Where(a => a.follower.result.percent >= 0.95 && !order.Contains(a.nameText.text)).OrderByDescending(a => a.follower.result.percent).Select(a => a.nameText.text));
+            }
+        }
+        Assert.NotEmpty(order);
+        order.Add(NameCreater.GetPlayerName());
+        order.AddRange(ais.Where(a => !order.Contains(a.nameText.text)).OrderByDescending(a => a.follower.result.percent).Select(a => a.nameText.text));
+        Until(() => Gc.uiRank.gameObject.activeSelf);
+        string board = Harness.Run("wait 1", "show Canvas/SlideRank");
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.Contains("Row" + i + "/TextName: " + order[i], board);
+        }
         Assert.Empty(Host.Errors);
     }
 
@@ -69,7 +106,7 @@ public class SlideTests
         Assert.Equal(4, ais.Select(a => a.nameText.text).Distinct().Count());
         Assert.All(ais, a => Assert.Contains("Racer/Name: " + a.nameText.text, before));
         Assert.All(ais, a => Assert.Equal(0, a.follower.followSpeed));
-        Harness.Run(Tap, "mouse up 540 960");
+        Harness.Run(StartBtn);
         bool turned = false;
         for (int i = 0; i < 30; i++)
         {
@@ -199,7 +236,7 @@ public class SlideTests
     public void StonesSlowPickupsBoostAndFlightLandsBack()
     {
         Harness.Load("Game");
-        Harness.Run(Tap, "mouse up 540 960", "wait 0.5");
+        Harness.Run(StartBtn, "wait 0.5");
         Transform f = Gc.followers[0].transform;
         Object.Instantiate(Creat._instance.StonePropPrefab[0], f.position + f.forward * 3, f.rotation);
         Harness.Run("wait 0.4");
@@ -226,7 +263,7 @@ public class SlideTests
         Harness.Load("Game");
         Camera cam = Camera.main;
         Assert.Equal(CameraCtrl.Instance.menuTransform.position, cam.transform.position);
-        Harness.Run(Tap, "mouse up 540 960", "frames 10");
+        Harness.Run(StartBtn, "frames 10");
         Assert.Equal("start", SoundManger.Instance.soundAudioSource.clip.name);
         Assert.InRange(cam.fieldOfView, 50.1f, 59f);
         Harness.Run("wait 3");

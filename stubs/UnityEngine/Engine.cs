@@ -332,8 +332,16 @@ namespace UnityEngine
                 if (mb.m_Live && !mb.m_Destroyed && (!needStarted || mb.m_Started) && HasMethod(mb, message)) Call(mb, message);
             }
         }
+        static void RunDestroys()
+        {
+            foreach (DestroyEntry d in s_Destroys.ToArray())
+            {
+                if (d.time <= Time.time + 1E-4f) { s_Destroys.Remove(d); DestroyNow(d.obj); }
+            }
+        }
         internal static void Frame()
         {
+            RunDestroys(); // destroyed by input between frames: gone before this frame's physics
             Time.BeginFrame();
             Input.BeginFrame();
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
@@ -356,10 +364,7 @@ namespace UnityEngine
             RunCoroutines();
             RunInvokes();
             ForEachLive("LateUpdate", true);
-            foreach (DestroyEntry d in s_Destroys.ToArray())
-            {
-                if (d.time <= Time.time + 1E-4f) { s_Destroys.Remove(d); DestroyNow(d.obj); }
-            }
+            RunDestroys();
             s_Behaviours.RemoveAll(mb => mb.m_Destroyed);
             UnityEngine.SceneManagement.SceneManager.EndOfFrame();
         }

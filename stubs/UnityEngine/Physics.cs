@@ -240,7 +240,8 @@ namespace UnityEngine
             Dictionary<long, Pair> old = s_Pairs;
             s_Pairs = now;
             foreach (KeyValuePair<long, Pair> kv in now) Send(kv.Value, old.ContainsKey(kv.Key) ? "Stay" : "Enter");
-            foreach (KeyValuePair<long, Pair> kv in old) if (!now.ContainsKey(kv.Key)) Send(kv.Value, "Exit");
+            // A destroyed collider gets no exit message.
+            foreach (KeyValuePair<long, Pair> kv in old) if (!now.ContainsKey(kv.Key) && !kv.Value.a.m_Destroyed && !kv.Value.b.m_Destroyed) Send(kv.Value, "Exit");
         }
         static long Key(Collider a, Collider b)
         {
