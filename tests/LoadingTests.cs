@@ -1,4 +1,3 @@
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class LoadingTests
@@ -8,8 +7,8 @@ public class LoadingTests
     {
         Harness.Load("Loading");
         Assert.Contains("按任意键继续", Harness.Run("frames 5", "show"));
-        Assert.Equal("Loading", SceneManager.GetActiveScene().name);
-        Harness.Run("key Space", "frames 2");
-        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        string game = Harness.Run("key Space", "frames 2", "show");
+        Assert.DoesNotContain("按任意键继续", game);
+        Assert.Contains("MainPanel(Clone)/coinTxt", game);
     }
 }

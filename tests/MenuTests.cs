@@ -19,7 +19,7 @@ public class MenuTests
 
     static int Tips(string text)
     {
-        return GameObject.Find("Canvas/Panel/TipManager").GetComponentsInChildren<Text>().Count(t => t.text == text);
+        return GameObject.Find("Canvas/Panel/TipManager").GetComponentsInChildren<Text>(false).Count(t => t.text == text);
     }
 
     static string Ticks(double minutes)

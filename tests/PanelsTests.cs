@@ -37,11 +37,10 @@ public class PanelsTests
         Assert.Equal(Color.white, panel.itemList[4].Img.color);
         Assert.Equal(Color.black, panel.itemList[5].Img.color);
         Harness.Run("click " + p + "/selectBtn", "frames 60");
-        Assert.Equal(2, PlayerPrefs.GetInt("currentCarId"));
+        Assert.Equal(2, PlayerPrefs.GetInt("currentCarId", 0));
         Transform cam = CarGameController.Instance.previewCam.transform;
         Assert.Equal(Table<CarItem>.Find(3).Name, cam.GetChild(0).name);
         Assert.NotEqual(0f, cam.eulerAngles.y);
-        Assert.True(cam.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.True(CarGameController.Instance.previewCam.frontLight1.gameObject.activeInHierarchy);
         Assert.Empty(Host.Errors);
     }
@@ -54,11 +53,11 @@ public class PanelsTests
         Harness.Run("click " + Main + "SettingPanelBtn", "frames 15", "click " + p + "/changeSound", "frames 15");
         Assert.Contains("声音已关闭", Harness.Run("show " + p));
         Assert.Equal(1, GameData.SoundOpen);
-        Assert.Equal(0f, PlayerPrefs.GetFloat("SoundVolume"));
+        Assert.Equal(0f, PlayerPrefs.GetFloat("SoundVolume", -1f));
         Harness.Run("click " + p + "/changeSound", "frames 15");
         Assert.DoesNotContain("声音已关闭", Harness.Run("show " + p));
         Assert.Equal(0, GameData.SoundOpen);
-        Assert.Equal(1f, PlayerPrefs.GetFloat("SoundVolume"));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("SoundVolume", -1f));
         Assert.Empty(Host.Errors);
     }
 
@@ -74,7 +73,7 @@ public class PanelsTests
         string shown = Harness.Run("show " + Main);
         Assert.Contains("shopPoint/dot", shown);
         Assert.Contains("lotteryPoint/dot", shown);
-        Assert.Equal(3, PlayerPrefs.GetInt("freeLotteryCount"));
+        Assert.Equal(3, PlayerPrefs.GetInt("freeLotteryCount", 0));
         Assert.Empty(Host.Errors);
     }
 

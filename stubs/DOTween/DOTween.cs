@@ -78,18 +78,12 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InExpo, OutExpo,
-        InBack, OutBack, OutBounce
-    }
-
-    public enum LoopType
-    {
-        Restart, Yoyo
+        Linear, InSine, OutQuad, InCubic, OutCubic, OutExpo, InBack, OutBack
     }
 
     public enum RotateMode
     {
-        Fast, FastBeyond360
+        Fast
     }
 
     public abstract class Tween
@@ -97,7 +91,6 @@ namespace DG.Tweening
         internal object target;
         internal float duration, delay, elapsed;
         internal int loops = 1;
-        internal LoopType loopType;
         internal bool isIndependentUpdate, started, completed, active = true;
         internal Ease easeType = Ease.OutQuad;
         internal float easeOvershoot = 1.70158f;
@@ -136,7 +129,7 @@ namespace DG.Tweening
             completed = loops >= 0 && t >= duration * loops - 0.0001f;
             int loop = completed ? loops - 1 : (duration > 0 ? (int)(t / duration) : 0);
             float p = completed ? duration : t - loop * duration;
-            Apply(loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - p : p);
+            Apply(p);
             if (onUpdate != null) onUpdate();
             if (completed)
             {
@@ -151,21 +144,11 @@ namespace DG.Tweening
             {
                 case Ease.Linear: return t;
                 case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-                case Ease.InExpo: return t == 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
                 case Ease.OutExpo: return t == 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
                 case Ease.InBack: return t * t * ((s + 1) * t - s);
                 case Ease.OutBack: t -= 1; return t * t * ((s + 1) * t + s) + 1;
-                case Ease.OutBounce:
-                    if (t < 1 / 2.75f) return 7.5625f * t * t;
-                    if (t < 2 / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-                    if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-                    t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
                 default: return 1 - (1 - t) * (1 - t); // OutQuad, DOTween's default
             }
         }
@@ -286,10 +269,9 @@ namespace DG.Tweening
         }
 
         // -1 = infinite
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             t.loops = loops;
-            t.loopType = loopType;
             return t;
         }
 

@@ -6,7 +6,7 @@ namespace BelviNia.Rate
 {
     public static class RateApp
     {
-        public enum Channel { AppStore, Android }
+        public enum Channel { }
 
         public static void RateGame(Channel channel) { SdkStandIn.Record("RateApp.RateGame " + channel); }
 

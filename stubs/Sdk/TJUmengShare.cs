@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-public enum Platform { WEIXIN, QQ, SINA }
+public enum Platform { }
 
 public class TJUmengShare
 {

@@ -26,8 +26,7 @@ namespace UnityEngine
         public virtual bool isDone { get { return m_Done; } }
         public virtual float progress { get { return m_Done ? 1f : m_Progress; } }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { m_Done = true; m_Progress = 1f; completed?.Invoke(this); }
+        internal void Finish() { m_Done = true; m_Progress = 1f; }
     }
 
     public sealed class Coroutine : YieldInstruction

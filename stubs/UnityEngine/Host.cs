@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (the Unity engine is the host and is not here): the host API (scenes, prefabs, frames, input), SceneManager, Resources, Application.
+// Stand-in for UnityEngine (the Unity engine is the host and is not here): the host API (scenes, prefabs, frames, input), SceneManager, Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,8 +32,6 @@ namespace UnityEngine
         {
             if (!s_Scenes.TryGetValue(name, out Action build)) throw new ArgumentException("Scene '" + name + "' is not registered.");
             Engine.ClearScene(false);
-            if (!s_FirstSceneLoaded) RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
-            SceneManagement.SceneManager.SetActive(name);
             Engine.Suspend++;
             try { build(); }
             catch (Exception e) { Exception(e); }
@@ -98,7 +96,6 @@ namespace UnityEngine
             }
         }
         public static void KeyDown(KeyCode key) { Input.Press(key, 1); }
-        public static void KeyDown(KeyCode key, int holdFrames) { Input.Press(key, holdFrames); }
         public static void MouseDown(float x, float y) { Input.Mouse(1, x, y); }
         public static void MouseMove(float x, float y) { Input.Mouse(0, x, y); }
         public static void MouseUp(float x, float y) { Input.Mouse(2, x, y); }
@@ -123,7 +120,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Reload();
             Physics.Reset();
-            Handheld.VibrateCount = 0;
             AndroidJavaObject.Calls.Clear();
         }
     }
@@ -161,36 +157,19 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return m_Bytes; } }
         public override string ToString() { return text; }
-    }
-
-    public static class Application
-    {
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        internal string m_Name;
-        public string name { get { return m_Name; } }
-    }
-
     public static class SceneManager
     {
-        static string s_Active;
         static string s_Pending;
         static AsyncOperation s_Op;
-        internal static void SetActive(string name) { s_Active = name; }
-        internal static void Reset() { s_Active = null; s_Pending = null; s_Op = null; }
-        public static Scene GetActiveScene() { return new Scene { m_Name = s_Active }; }
-        public static void LoadScene(string name) { s_Pending = name; s_Op = null; }
+        internal static void Reset() { s_Pending = null; s_Op = null; }
         public static AsyncOperation LoadSceneAsync(string name) { s_Pending = name; s_Op = new AsyncOperation { m_Progress = 0.9f }; return s_Op; }
 
         // End of each frame: a pending load happens (async: scenes are built in code, so it is at 0.9 at once and waits for allowSceneActivation).

@@ -8,20 +8,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        internal Type m_Type0, m_Type1;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-    }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+    public enum RuntimeInitializeLoadType { AfterSceneLoad }
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
         public RuntimeInitializeLoadType loadType { get; }
-        public RuntimeInitializeOnLoadMethodAttribute() { loadType = RuntimeInitializeLoadType.AfterSceneLoad; }
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
     }
 
@@ -60,11 +51,10 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        LeftShift = 304, LeftControl = 306, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        None = 0, Space = 32,
+        A = 97, D = 100, E, F, P = 112, Q, R, S, W = 119,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        Mouse0 = 323
     }
 
     public static class Input
@@ -78,8 +68,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) { return s_Down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return s_Up.Contains(k); }
         public static bool GetKey(string name) { return GetKey(Code(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Code(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Code(name)); }
         public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
@@ -91,11 +79,7 @@ namespace UnityEngine
                 case "down": return KeyCode.DownArrow;
                 case "left": return KeyCode.LeftArrow;
                 case "right": return KeyCode.RightArrow;
-                case "space": return KeyCode.Space;
-                case "escape": return KeyCode.Escape;
-                case "return": case "enter": return KeyCode.Return;
             }
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
             return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
         }
 
@@ -155,8 +139,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int VibrateCount;
-        public static void Vibrate() { VibrateCount++; }
+        public static void Vibrate() { }
     }
 }
 

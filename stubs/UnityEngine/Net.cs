@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task m_Task;
-        byte[] m_Bytes = new byte[0];
         string m_Error;
 
         public WWW(string url) : this(url, null) { }
@@ -20,30 +19,27 @@ namespace UnityEngine
         {
             m_Task = Run(url, postData);
         }
-        internal static async Task<(byte[], string)> Send(string url, byte[] postData)
+        internal static async Task<string> Send(string url, byte[] postData)
         {
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy")))
-                return (new byte[0], "offline: no HTTP_PROXY");
+                return "offline: no HTTP_PROXY";
             try
             {
                 HttpResponseMessage r = postData == null ? await Client.GetAsync(url)
                     : await Client.PostAsync(url, new ByteArrayContent(postData));
-                byte[] b = await r.Content.ReadAsByteArrayAsync();
-                return (b, r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase);
+                return r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase;
             }
-            catch (Exception e) { return (new byte[0], e.Message); }
+            catch (Exception e) { return e.Message; }
         }
-        async Task Run(string u, byte[] post) { (m_Bytes, m_Error) = await Send(u, post); }
+        async Task Run(string u, byte[] post) { m_Error = await Send(u, post); }
         public bool isDone { get { return m_Task.IsCompleted; } }
         public string error { get { return isDone ? m_Error : null; } }
-        public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return new Texture2D(); } }
         public override bool keepWaiting { get { m_Task.Wait(); return false; } }
     }
 
-    // No device here: each call is recorded (Calls) and printed; results are default(T).
-    public class AndroidJavaObject : IDisposable
+    // No device here: each call is recorded (Calls) and printed.
+    public class AndroidJavaObject
     {
         public static readonly List<string> Calls = new List<string>();
         readonly string m_Name;
@@ -55,16 +51,6 @@ namespace UnityEngine
             Debug.Log(line);
         }
         public void Call(string method, params object[] args) { Record(method, args); }
-        public T Call<T>(string method, params object[] args) { Record(method, args); return default(T); }
-        public void CallStatic(string method, params object[] args) { Record(method, args); }
-        public T CallStatic<T>(string method, params object[] args) { Record(method, args); return default(T); }
-        public T Get<T>(string field) { Record("get " + field, null); return default(T); }
-        public T GetStatic<T>(string field) { Record("get " + field, null); return default(T); }
-        public void Dispose() { }
-    }
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
     }
 }
 

@@ -25,7 +25,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other)
         {
             if (other == null) return m_Destroyed;
@@ -37,12 +36,10 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent, bool worldStays) { return Cloner.Clone(original, parent, worldStays, false, Vector3.zero, Quaternion.identity); }
-        public static Object Instantiate(Object original, Vector3 pos, Quaternion rot) { return Cloner.Clone(original, null, false, true, pos, rot); }
         public static Object Instantiate(Object original, Vector3 pos, Quaternion rot, Transform parent) { return Cloner.Clone(original, parent, false, true, pos, rot); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool worldStays) where T : Object { return (T)Instantiate((Object)original, parent, worldStays); }
-        public static T Instantiate<T>(T original, Vector3 pos, Quaternion rot) where T : Object { return (T)Instantiate((Object)original, pos, rot); }
         public static T Instantiate<T>(T original, Vector3 pos, Quaternion rot, Transform parent) where T : Object { return (T)Instantiate((Object)original, pos, rot, parent); }
         internal Object ShallowClone() { Object o = (Object)MemberwiseClone(); o.m_Destroyed = false; return o; }
 
@@ -73,15 +70,8 @@ namespace UnityEngine
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string m) { m_GameObject.SendMessage(m); }
-        public void SendMessage(string m, object v) { m_GameObject.SendMessage(m, v); }
-        public void SendMessage(string m, object v, SendMessageOptions o) { m_GameObject.SendMessage(m, v, o); }
     }
 
     public class Behaviour : Component
@@ -113,7 +103,6 @@ namespace UnityEngine
             return e == null ? null : Engine.StartCoroutine(this, e, methodName);
         }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
@@ -128,12 +117,7 @@ namespace UnityEngine
         string m_Tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -155,7 +139,6 @@ namespace UnityEngine
             }
         }
         public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
-        public bool CompareTag(string t) { return m_Tag == t; }
 
         public void SetActive(bool value)
         {
@@ -168,11 +151,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type t in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-            }
             if (type == typeof(Transform)) return transform;
             Component c = Cloner.Create(type);
             c.m_GameObject = this;
@@ -204,7 +182,6 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> l = new List<T>();
@@ -228,7 +205,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {

@@ -4,13 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotationY = 32
     }
 
     public class Collider : Component
@@ -38,18 +35,6 @@ namespace UnityEngine
                 b.Add(transform.TransformPoint(center + new Vector3(c.x * size.x, c.y * size.y, c.z * size.z)));
             }
             return b;
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Box WorldBox()
-        {
-            Vector3 s = transform.lossyScale;
-            float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            return new Box(transform.TransformPoint(center), Vector3.one * r);
         }
     }
 
@@ -84,28 +69,15 @@ namespace UnityEngine
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-        public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); }
-        Vector3 Change(Vector3 f, ForceMode mode)
-        {
-            if (mode == ForceMode.Force || mode == ForceMode.Impulse) f /= mass;
-            return mode == ForceMode.Force || mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime : f;
-        }
+        public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
+        public void AddTorque(Vector3 torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
 
         internal void Integrate(float dt)
         {
             if (useGravity) velocity += Physics.gravity * dt;
             velocity *= 1f / (1f + drag * dt);
             angularVelocity *= 1f / (1f + angularDrag * dt);
-            int c = (int)constraints;
-            if ((c & 2) != 0) velocity.x = 0f;
-            if ((c & 4) != 0) velocity.y = 0f;
-            if ((c & 8) != 0) velocity.z = 0f;
-            if ((c & 16) != 0) angularVelocity.x = 0f;
-            if ((c & 32) != 0) angularVelocity.y = 0f;
-            if ((c & 64) != 0) angularVelocity.z = 0f;
+            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) angularVelocity.y = 0f;
             transform.position += velocity * dt;
             float a = angularVelocity.sqrMagnitude;
             if (a > 0f) transform.rotation = Quaternion.Euler(angularVelocity * (dt * Mathf.Rad2Deg)) * transform.rotation;
@@ -123,37 +95,21 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
-        public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct LayerMask
     {
         // The fixed layer table (Unity's built-in layers, then the game's).
         static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Road", "Prop", "Character" };
-        int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-        public static implicit operator int(LayerMask m) { return m.m_Mask; }
-        public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
         public static int NameToLayer(string name) { return string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(s_Names, name); }
         public static int GetMask(params string[] names)
         {
@@ -175,7 +131,6 @@ namespace UnityEngine
         class Pair { public Collider a, b; public bool trigger; }
         static Dictionary<long, Pair> s_Pairs = new Dictionary<long, Pair>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { s_Ignore[layer1, layer2] = s_Ignore[layer2, layer1] = ignore; }
 
         // Back to a fresh world (the host's reset): no contacts, no ignored layer pairs.
@@ -192,9 +147,9 @@ namespace UnityEngine
             return l;
         }
         static bool Ignored(Collider a, Collider b) { return s_Ignore[a.gameObject.layer & 31, b.gameObject.layer & 31]; }
-        static bool Query(Collider c, int mask, QueryTriggerInteraction q)
+        static bool Query(Collider c, int mask)
         {
-            return (mask & (1 << (c.gameObject.layer & 31))) != 0 && !(c.isTrigger && q == QueryTriggerInteraction.Ignore);
+            return (mask & (1 << (c.gameObject.layer & 31))) != 0;
         }
 
         // One fixed step: move bodies, rest them on solid colliders, then send trigger/collision messages.
@@ -270,18 +225,8 @@ namespace UnityEngine
                 Deliver(p.b, "OnTrigger" + phase, p.a);
                 return;
             }
-            Rigidbody ra = p.a.attachedRigidbody, rb = p.b.attachedRigidbody;
-            Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-            Deliver(p.a, "OnCollision" + phase, Hit(p.a, p.b, -rel));
-            Deliver(p.b, "OnCollision" + phase, Hit(p.b, p.a, rel));
-        }
-        static Collision Hit(Collider self, Collider other, Vector3 rel)
-        {
-            Box s = self.WorldBox();
-            Vector3 point = other.WorldBox().Closest(s.center);
-            Vector3 n = s.center - point;
-            ContactPoint cp = new ContactPoint { point = point, normal = n.sqrMagnitude > 0f ? n.normalized : Vector3.up, thisCollider = self, otherCollider = other };
-            return new Collision { collider = other, relativeVelocity = rel, contacts = new[] { cp } };
+            Deliver(p.a, "OnCollision" + phase, new Collision { collider = p.b });
+            Deliver(p.b, "OnCollision" + phase, new Collision { collider = p.a });
         }
         // Unity sends to the collider's object and to its rigidbody's object.
         static void Deliver(Collider c, string message, object arg)
@@ -292,40 +237,38 @@ namespace UnityEngine
             if (rb != null && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit { distance = float.PositiveInfinity };
             foreach (Collider c in Live())
             {
-                if (!Query(c, layerMask, queryTriggerInteraction)) continue;
+                if (!Query(c, layerMask)) continue;
                 Box b = c.WorldBox();
                 float tMin = 0f, tMax = maxDistance;
                 int axis = -1;
-                float sign = 0f;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
                     float o = Box.Get(ray.origin, i), dir = Box.Get(ray.direction, i), lo = Box.Get(b.min, i), hi = Box.Get(b.max, i);
                     if (Mathf.Abs(dir) < 1e-8f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / dir, t2 = (hi - o) / dir;
-                    float s = -1f;
-                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
-                    if (t1 > tMin) { tMin = t1; axis = i; sign = s; }
+                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                    if (t1 > tMin) { tMin = t1; axis = i; }
                     tMax = Mathf.Min(tMax, t2);
                     miss = tMin > tMax;
                 }
                 if (miss || axis < 0 || tMin >= hitInfo.distance) continue;
-                hitInfo = new RaycastHit { point = ray.GetPoint(tMin), normal = Box.Unit(axis, sign), distance = tMin, collider = c };
+                hitInfo = new RaycastHit { point = ray.GetPoint(tMin), distance = tMin, collider = c };
             }
             return hitInfo.collider != null;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             List<Collider> l = new List<Collider>();
             foreach (Collider c in Live())
             {
-                if (Query(c, layerMask, queryTriggerInteraction) && (c.WorldBox().Closest(position) - position).sqrMagnitude <= radius * radius) l.Add(c);
+                if (Query(c, layerMask) && (c.WorldBox().Closest(position) - position).sqrMagnitude <= radius * radius) l.Add(c);
             }
             return l.ToArray();
         }

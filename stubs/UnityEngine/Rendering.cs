@@ -18,8 +18,6 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Texture mainTexture;
-        public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
     }
 
     public class Texture : Object
@@ -30,18 +28,14 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect = new Rect(0f, 0f, 100f, 100f);
-        public Vector2 pivot;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { rect = rect, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -82,7 +76,6 @@ namespace UnityEngine
         string m_State = "";
         readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; }
         public void Update(float deltaTime) { }
         public void SetBool(string name, bool value) { m_Params[name] = value; }
@@ -94,10 +87,7 @@ namespace UnityEngine
         public bool loop = true;
         public float startLifetime = 5f;
         [SerializeField] float m_Duration = 5f;
-        bool m_Playing;
-        public bool isPlaying { get { return m_Playing; } }
-        public void Play() { m_Playing = true; }
-        public void Stop() { m_Playing = false; }
+        public void Play() { }
         public MainModule main { get { return new MainModule(this); } }
 
         // A handle: its setters change the system.
@@ -111,7 +101,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get { return 1f; } }
     }
 
     public class AudioSource : Behaviour
@@ -119,11 +108,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        bool m_Playing;
-        public bool isPlaying { get { return m_Playing; } }
-        public void Play() { m_Playing = true; }
-        public void Stop() { m_Playing = false; }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

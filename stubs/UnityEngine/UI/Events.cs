@@ -78,8 +78,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> m_Runtime = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Runtime.Remove(call); }
-        public void RemoveAllListeners() { m_Runtime.Clear(); }
         public void Invoke()
         {
             InvokePersistent(null, false);
@@ -92,8 +90,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> m_Runtime = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_Runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Runtime.Remove(call); }
-        public void RemoveAllListeners() { m_Runtime.Clear(); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(arg0, true);

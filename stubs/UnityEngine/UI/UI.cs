@@ -55,44 +55,20 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public float minValue;
-        public float maxValue = 1f;
         [SerializeField] float m_Value;
-        public SliderEvent onValueChanged = new SliderEvent();
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == m_Value) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Value = Mathf.Clamp01(value); }
         }
     }
 
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        [SerializeField] bool m_IsOn = true;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
     }
 
     public class InputField : Selectable
     {
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
@@ -112,7 +88,6 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
-        public bool horizontal = true;
         public bool vertical = true;
         Vector3 m_Last;
         // A held mouse drags the content (no pointer hit test here).
@@ -121,7 +96,7 @@ namespace UnityEngine.UI
             if (content != null && Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0))
             {
                 Vector3 d = Input.mousePosition - m_Last;
-                content.anchoredPosition += new Vector2(horizontal ? d.x : 0f, vertical ? d.y : 0f);
+                content.anchoredPosition += new Vector2(d.x, vertical ? d.y : 0f);
             }
             m_Last = Input.mousePosition;
         }
