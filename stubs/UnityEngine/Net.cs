@@ -1,16 +1,17 @@
-// Stand-in for UnityEngine (the Unity engine is the host and is not here): WWW over one HttpClient, AndroidJavaObject records.
+// Stand-in for UnityEngine (the Unity engine is the host and is not here): WWW over HttpClient (through HTTP_PROXY only), AndroidJavaObject records.
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    // Real HTTP through the proxy HTTP_PROXY names (a listener on this machine); without one the host is offline.
+    // Real HTTP only through the proxy HTTP_PROXY names (a listener on this machine): no other proxy setting, no
+    // bypass list, no direct connection; without HTTP_PROXY the host is offline.
     // A coroutine that yields it waits (wall clock) for the answer, so it arrives within the frame.
     public class WWW : CustomYieldInstruction
     {
-        internal static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task m_Task;
         string m_Error;
 
@@ -21,13 +22,17 @@ namespace UnityEngine
         }
         internal static async Task<string> Send(string url, byte[] postData)
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy")))
+            string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
+            if (string.IsNullOrEmpty(proxy))
                 return "offline: no HTTP_PROXY";
             try
             {
-                HttpResponseMessage r = postData == null ? await Client.GetAsync(url)
-                    : await Client.PostAsync(url, new ByteArrayContent(postData));
-                return r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase;
+                using (HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true }) { Timeout = TimeSpan.FromSeconds(10) })
+                {
+                    HttpResponseMessage r = postData == null ? await client.GetAsync(url)
+                        : await client.PostAsync(url, new ByteArrayContent(postData));
+                    return r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
             }
             catch (Exception e) { return e.Message; }
         }
