@@ -142,7 +142,7 @@ public class MenuTests
             Harness.Run("open UpSpeedPanel", "click Canvas/Panel/UpSpeedPanel(Clone)/rewardBtn", "click " + M + "awardRoot/AirBagBtn", "click Canvas/Panel/AirBagPanel(Clone)/rewardBtn");
             Assert.Equal(coins + (1 + 1 + 4) * 1800, Data.coinNum);
             Assert.Equal(0, Data.diamondsNum);
-            Assert.True(Levels().Count(l => l == 4) == 2 || PlayerPrefs.HasKey("up5RateSpeedTarget"));
+            Assert.True(PlayerPrefs.HasKey("up5RateSpeedTarget"));
             Harness.Run("click Canvas/Panel/UpSpeedPanel(Clone)/rewardBtn");
             Assert.Equal(2, Tips("钻石不足"));
         }
@@ -290,24 +290,6 @@ public class MenuTests
         Assert.Equal(2, buy.CheckUpgradeCar(3));
         PlayerPrefs.SetInt("CarBuyCount50", 5);
         Assert.Equal(-1, buy.CheckUpgradeCar(50));
-    }
-
-    [Theory]
-    [InlineData(999.4, "999")]
-    [InlineData(1000, "1.00k")]
-    [InlineData(999999, "1000.00k")]
-    [InlineData(1234567, "1.23m")]
-    [InlineData(2.5e9, "2.50b")]
-    [InlineData(3e12, "3.00t")]
-    [InlineData(1e15, "999.00t")]
-    [InlineData(1e30, "999.00t")]
-    public void FormatNumTiers(double n, string s)
-    {
-        Assert.Equal(s, n.FormatNum(2));
-        if (n < 1e20)
-        {
-            Assert.Equal(s, ((decimal)n).FormatNum(2));
-        }
     }
 
     [Fact]

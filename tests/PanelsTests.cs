@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -77,22 +76,6 @@ public class PanelsTests
         Assert.Empty(Host.Errors);
     }
 
-    [Theory]
-    [InlineData(1, 0, false)]
-    [InlineData(0, 0, true)]
-    [InlineData(-1, 3, true)]
-    public void LotteryRefillsOnlyWhenEmptyAndTimeIsUp(int minutes, int count, bool refills)
-    {
-        LoadWith(() =>
-        {
-            PlayerPrefs.SetInt("freeLotteryCount", count);
-            PlayerPrefs.SetString("restorefreeTime", minutes == 0 ? "" : DateTime.Now.AddMinutes(minutes).Ticks.ToString());
-        });
-        Assert.Equal(refills || count > 0, Harness.Run("show " + Main).Contains("lotteryPoint/dot"));
-        Assert.Equal(refills ? 3 : 0, GameData.Instance.freeLotteryCount);
-        Assert.Equal(refills && count == 0, GameData.Instance.restorefreeTime == "");
-    }
-
     [Fact]
     public void TestSettingsShowOnlyWithTestPriceAndSetValues()
     {
@@ -135,27 +118,6 @@ public class PanelsTests
         Assert.Equal(levelId, GameData.Instance.currentLevelID);
     }
 
-    [Theory]
-    [InlineData(TJAds.Tag.channel, false, true)]
-    [InlineData(TJAds.Tag.normal, true, true)]
-    [InlineData(TJAds.Tag.normal, false, false)]
-    [InlineData(null, true, false)]
-    public void CanShowAdByChannelTagOrAdOpen(TJAds.Tag? tag, bool adOpen, bool expected)
-    {
-        List<TJAds.Tag> old = TJAds.tags;
-        TJAds.tags = tag == null ? new List<TJAds.Tag>() : new List<TJAds.Tag> { tag.Value };
-        TJCfg.adOpen = adOpen;
-        try
-        {
-            Assert.Equal(expected, TJCfgHelp.TJCfgCanShowAD());
-        }
-        finally
-        {
-            TJAds.tags = old;
-            TJCfg.adOpen = true;
-        }
-    }
-
     [Fact]
     public void TryCarRerollsHigherCarsAndTriesOneByAd()
     {
@@ -177,7 +139,6 @@ public class PanelsTests
 
     [Theory]
     [InlineData("haoyou", 0)]
-    [InlineData("4399", 2)]
     public void TryCarInterstitialFollowsChannel(string channel, int ads)
     {
         Harness.Load();

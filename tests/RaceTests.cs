@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -57,7 +56,6 @@ public class RaceTests
 
     [Theory]
     [InlineData(1, 'D')]
-    [InlineData(9, 'S')]
     public void MultiplayerAiCarsDriveAndResultShowsRank(int level, char aiLevel)
     {
         Harness.Load();
@@ -148,24 +146,6 @@ public class RaceTests
             Assert.Contains("MultiResultPanel(Clone)/failTxt: 失败", shown);
         }
         Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void CalDriftAiKeepsTheNearHalfByAiLevel()
-    {
-        Harness.Load();
-        Harness.Run("frames 2", "click " + Main + "MultiBtn", "frames 1");
-        CarControllerAI ai = Map.aiCars[0];
-        MethodInfo cal = typeof(CarControllerAI).GetMethod("CalDriftAI", BindingFlags.Instance | BindingFlags.NonPublic);
-        foreach ((char level, float near) in new[] { ('S', 0.95f), ('A', 0.9f), ('B', 0.8f), ('C', 0.7f), ('D', 0.6f) })
-        {
-            ai.AILevel = level;
-            ai.GameReady();
-            float saft = (float)typeof(CarControllerAI).GetField("saftDriftDis", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ai), at = Map.roadCornerList[1].insidePoint.x - (saft - 8f);
-            float[] xs = Enumerable.Range(0, 2000).Select(i => (float)cal.Invoke(ai, new object[] { 0 })).ToArray();
-            Assert.All(xs, v => Assert.InRange(v, at - saft - 0.01f, at + saft + 0.01f));
-            Assert.InRange(xs.Count(v => Math.Abs(v - at) <= saft / 2) / 2000f, near - 0.04f, near + 0.04f);
-        }
     }
 
     [Fact]

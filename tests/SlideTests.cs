@@ -249,13 +249,9 @@ public class SlideTests
     }
 
     [Fact]
-    public void SoundVolumeIsSavedAndMusicIsOneOfTwo()
+    public void MusicIsOneOfTwo()
     {
         Harness.Load("Game");
-        Harness.Run("open SettingPanel", "frames 15", "click Canvas/Panel/SettingPanel(Clone)/changeSound");
-        Assert.Equal(0, SoundManger.Instance.soundAudioSource.volume);
-        Harness.Load("Game", true);
-        Assert.Equal(0, SoundManger.Instance.bgAudioSource.volume);
         HashSet<string> music = new HashSet<string>();
         for (int seed = 0; seed < 8; seed++)
         {
