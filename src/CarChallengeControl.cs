@@ -8,7 +8,6 @@ public class CarChallengeControl : MonoBehaviour
     public CarControllerAI car;
     public Light sunLight;
     public GameObject[] weatherObjs;
-    public WeatherType weatherType;
     bool isNight;
 
     /// <summary>
@@ -24,7 +23,6 @@ public class CarChallengeControl : MonoBehaviour
     /// </summary>
     public void ChangeWeather(WeatherType type)
     {
-        weatherType = type;
         for (int i = 0; i < weatherObjs.Length; i++)
         {
             weatherObjs[i].SetActive(i == (int)type);
