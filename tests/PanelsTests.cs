@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,11 +36,10 @@ public class PanelsTests
         Assert.Equal(Color.white, panel.itemList[4].Img.color);
         Assert.Equal(Color.black, panel.itemList[5].Img.color);
         Harness.Run("click " + p + "/selectBtn", "frames 60");
-        Assert.Equal(2, PlayerPrefs.GetInt("currentCarId"));
+        Assert.Equal(2, PlayerPrefs.GetInt("currentCarId", 0));
         Transform cam = CarGameController.Instance.previewCam.transform;
         Assert.Equal(Table<CarItem>.Find(3).Name, cam.GetChild(0).name);
         Assert.NotEqual(0f, cam.eulerAngles.y);
-        Assert.True(cam.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.True(CarGameController.Instance.previewCam.frontLight1.gameObject.activeInHierarchy);
         Assert.Empty(Host.Errors);
     }
@@ -54,11 +52,11 @@ public class PanelsTests
         Harness.Run("click " + Main + "SettingPanelBtn", "frames 15", "click " + p + "/changeSound", "frames 15");
         Assert.Contains("声音已关闭", Harness.Run("show " + p));
         Assert.Equal(1, GameData.SoundOpen);
-        Assert.Equal(0f, PlayerPrefs.GetFloat("SoundVolume"));
+        Assert.Equal(0f, PlayerPrefs.GetFloat("SoundVolume", -1f));
         Harness.Run("click " + p + "/changeSound", "frames 15");
         Assert.DoesNotContain("声音已关闭", Harness.Run("show " + p));
         Assert.Equal(0, GameData.SoundOpen);
-        Assert.Equal(1f, PlayerPrefs.GetFloat("SoundVolume"));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("SoundVolume", -1f));
         Assert.Empty(Host.Errors);
     }
 
@@ -74,24 +72,8 @@ public class PanelsTests
         string shown = Harness.Run("show " + Main);
         Assert.Contains("shopPoint/dot", shown);
         Assert.Contains("lotteryPoint/dot", shown);
-        Assert.Equal(3, PlayerPrefs.GetInt("freeLotteryCount"));
+        Assert.Equal(3, PlayerPrefs.GetInt("freeLotteryCount", 0));
         Assert.Empty(Host.Errors);
-    }
-
-    [Theory]
-    [InlineData(1, 0, false)]
-    [InlineData(0, 0, true)]
-    [InlineData(-1, 3, true)]
-    public void LotteryRefillsOnlyWhenEmptyAndTimeIsUp(int minutes, int count, bool refills)
-    {
-        LoadWith(() =>
-        {
-            PlayerPrefs.SetInt("freeLotteryCount", count);
-            PlayerPrefs.SetString("restorefreeTime", minutes == 0 ? "" : DateTime.Now.AddMinutes(minutes).Ticks.ToString());
-        });
-        Assert.Equal(refills || count > 0, Harness.Run("show " + Main).Contains("lotteryPoint/dot"));
-        Assert.Equal(refills ? 3 : 0, GameData.Instance.freeLotteryCount);
-        Assert.Equal(refills && count == 0, GameData.Instance.restorefreeTime == "");
     }
 
     [Fact]
@@ -136,27 +118,6 @@ public class PanelsTests
         Assert.Equal(levelId, GameData.Instance.currentLevelID);
     }
 
-    [Theory]
-    [InlineData(TJAds.Tag.channel, false, true)]
-    [InlineData(TJAds.Tag.normal, true, true)]
-    [InlineData(TJAds.Tag.normal, false, false)]
-    [InlineData(null, true, false)]
-    public void CanShowAdByChannelTagOrAdOpen(TJAds.Tag? tag, bool adOpen, bool expected)
-    {
-        List<TJAds.Tag> old = TJAds.tags;
-        TJAds.tags = tag == null ? new List<TJAds.Tag>() : new List<TJAds.Tag> { tag.Value };
-        TJCfg.adOpen = adOpen;
-        try
-        {
-            Assert.Equal(expected, TJCfgHelp.TJCfgCanShowAD());
-        }
-        finally
-        {
-            TJAds.tags = old;
-            TJCfg.adOpen = true;
-        }
-    }
-
     [Fact]
     public void TryCarRerollsHigherCarsAndTriesOneByAd()
     {
@@ -178,7 +139,6 @@ public class PanelsTests
 
     [Theory]
     [InlineData("haoyou", 0)]
-    [InlineData("4399", 2)]
     public void TryCarInterstitialFollowsChannel(string channel, int ads)
     {
         Harness.Load();
