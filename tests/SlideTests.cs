@@ -63,7 +63,7 @@ public class SlideTests
         Assert.Equal(1, MapManager.Instance.themeStartParent.childCount);
         Assert.Contains("LevelStart level2", Harness.Run(StartBtn, "wait 15"));
         Until(() => Gc.uiRank.gameObject.activeSelf);
-        Assert.Equal(2, PlayerPrefs.GetInt("GameLevel"));
+        Assert.Equal(2, PlayerPrefs.GetInt("GameLevel", 0));
         Assert.Empty(Host.Errors);
     }
 
