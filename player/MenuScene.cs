@@ -24,7 +24,7 @@ public static class MenuScene
         Transform light = global::Build.Go("CarLight", game.carPreview.transform).transform;
         global::Build.Go("Front1", light);
         global::Build.Go("Front2", light);
-        global::Build.Go("Smoke", light).AddComponent<ParticleSystem>();
+        global::Build.Go("Smoke", light).AddComponent<ParticleSystem>().gameObject.SetActive(false);
         game.carPreview.SetActive(false);
 
         TipManager tips = global::Build.Go("TipManager", ui, true).AddComponent<TipManager>();

@@ -70,6 +70,8 @@ public static class SlideScene
             ai.skinParent = B.Go("Skin", r.transform).transform;
             ai.CountryImage = B.Add<Image>(r.transform, "Flag");
             ai.angleSmooth = 2;
+            ai.boostSpeed = 15;
+            ai.smooth = 0.05f;
             AiLogic logic = r.AddComponent<AiLogic>();
             logic.rankText = B.Text(r.transform, "Rank");
             logic.Aigravity = i;

@@ -238,11 +238,12 @@ public class AIController : MonoBehaviour
 
     /// <summary>
     /// Sets the cruising speed and schedules random lane changes. A steep lateral offset beyond ±40
-    /// gives normalSpeed; near the centre it gives normalSpeed + 1.
+    /// gives speed (normalSpeed, or more while a boost eases back); near the centre it gives
+    /// speed + 1. A moving racer ahead of the player keeps its speed, which Update bleeds instead.
     /// </summary>
     private void Follow()
     {
-        if (aiLogic.IsSuperSpeed)
+        if (aiLogic.IsSuperSpeed || (follower.followSpeed > 0 && follower.result.percent > GameController.Instance.followers[0].result.percent))
         {
             
         }
@@ -250,9 +251,9 @@ public class AIController : MonoBehaviour
         {
             if (parentFollower.GetComponent<SplineFollower>().motion.rotationOffset.z < -40 || parentFollower.GetComponent<SplineFollower>().motion.rotationOffset.z > 40)
             {
-                this.follower.followSpeed = this.normalSpeed;
+                this.follower.followSpeed = this.speed;
             }
-            else { this.follower.followSpeed = this.normalSpeed + 1f; }
+            else { this.follower.followSpeed = this.speed + 1f; }
         }
 
         this.transform.localPosition = this.initialLocalPosition;

@@ -143,14 +143,15 @@ public class AiLogic : MonoBehaviour
     {
         OtherCha = Physics.OverlapSphere(transform.position, 5, LayerMask.GetMask(new string[] { "Character" }));
         // The racer's own collider is in the list too, so more than one hit means someone else is
-        // near. Index 0 is not guaranteed to be the other racer.
+        // near; other is the first hit that is not the racer itself.
         if (OtherCha.Length > 1)
         {
-            if (OtherCha[0].transform.tag == "Ai")
+            Transform other = OtherCha[OtherCha[0].transform == transform ? 1 : 0].transform;
+            if (other.tag == "Ai")
             {
                 // Heavier neighbours are avoided. Equal or lighter ones are rammed by steering
                 // into their lane.
-                if (OtherCha[0].transform.GetComponent<AiLogic>().Aigravity > this.Aigravity)
+                if (other.GetComponent<AiLogic>().Aigravity > this.Aigravity)
                 {
                     aiSmallState = AiSmallState.Avoid;
                 }
@@ -158,15 +159,15 @@ public class AiLogic : MonoBehaviour
                 {
                     aiSmallState = AiSmallState.Knock;
                     Stopcor();
-                    StartCoroutine("AiMove", OtherCha[0].transform.GetComponent<AIController>().follower.motion.rotationOffset.z);
+                    StartCoroutine("AiMove", other.GetComponent<AIController>().follower.motion.rotationOffset.z);
                 }
             }
-            else if(OtherCha[0].transform.tag=="Player")
+            else if(other.tag=="Player")
             {
                 // When near the player, the racer steers into the player's lane to block it.
                 aiSmallState = AiSmallState.Hinder;
                 Stopcor();
-                StartCoroutine("AiMove", OtherCha[0].transform.GetComponent<PlayerController>().parentFollower.motion.rotationOffset.z);
+                StartCoroutine("AiMove", other.GetComponent<PlayerController>().parentFollower.motion.rotationOffset.z);
             }
             
         }

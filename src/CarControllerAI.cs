@@ -260,10 +260,10 @@ public class CarControllerAI : MonoBehaviour
 
     public void ContinueGame()
     {
-        Int32 index = 0;
+        Int32 index = 1;
         // Picks the highest index whose inside point x is still behind the car, and falls back to
-        // 0 if none is.
-        for (Int32 i = 0; i < this.roadCornerList.Count; i++)
+        // 1 if none is: as in GameReady, FixedUpdate reads index - 1.
+        for (Int32 i = 1; i < this.roadCornerList.Count; i++)
         {
             if (base.transform.position.x > this.roadCornerList[i].insidePoint.x)
             {
@@ -795,8 +795,7 @@ public class CarControllerAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Snaps yaw to whichever of the two track headings (90 or 180) the dot-product comparison
-    /// selects.
+    /// Snaps yaw to the track heading (90 for +x, 180 for -z) the car faces most.
     /// </summary>
     private void SureRotateY()
     {
@@ -804,7 +803,7 @@ public class CarControllerAI : MonoBehaviour
         Single num = Vector3.Dot(base.transform.forward, Vector3.right);
         Single num2 = Vector3.Dot(base.transform.forward, Vector3.back);
         Vector3 eulerAngles = base.transform.eulerAngles;
-        if (num < num2)
+        if (num > num2)
         {
             eulerAngles.y = 90f;
         }

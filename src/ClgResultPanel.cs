@@ -117,9 +117,9 @@ public class ClgResultPanel : BasePanel
 
         OnEnter();
 
-        // Success pays gems from the road table; coins are not reset here, so rewardCoinNum keeps
-        // its last value.
+        // Success pays gems from the road table and no coins.
         rewardDiamondNum = 0;
+        rewardCoinNum = 0;
         roadData roadtable = Table<roadData>.Find(GameData.Instance.currentLevelID);
         if (roadtable != null)
         {

@@ -209,7 +209,7 @@ public class  GamePanel:BasePanel
         isContinueTimer = true;
         isContinue = false;
         continuePanel.SetActive(true);
-        StartCoroutine(ContinueTimer());
+        StartCoroutine("ContinueTimer");
     }
 
     IEnumerator ContinueTimer()
@@ -250,9 +250,8 @@ public class  GamePanel:BasePanel
         Time.timeScale = 0;
         MrAdManager.Instance.ShowIncent(() =>
         {
-            StopCoroutine(ContinueTimer());
-            // This flag, not the StopCoroutine call, is what stops the running countdown from
-            // ending the game.
+            // Stops the running countdown, so it cannot end a later continue offer early.
+            StopCoroutine("ContinueTimer");
             isContinue = true;
             CarGameController.Instance.mapCreater.ContinueGame();
             Debug.Log("继续游戏");

@@ -61,10 +61,15 @@ public class GameTestSetting : MonoBehaviour
         // Any single filled field is enough; empty fields leave their values unchanged.
         if (coinInput.text != "" || diamondInput.text != "" || maxCarInput.text != "" || maxLevelInput.text != "")
         {
+            // A filled field that is not a number refuses the whole setting before any is written.
+            if ((coinInput.text != "" && !double.TryParse(coinInput.text, out _)) || (diamondInput.text != "" && !decimal.TryParse(diamondInput.text, out _))
+                || (maxCarInput.text != "" && !int.TryParse(maxCarInput.text, out _)) || (maxLevelInput.text != "" && !int.TryParse(maxLevelInput.text, out _)))
+            {
+                TipManager.ins.ShowText("非法参数设置");
+                return;
+            }
             if (coinInput.text != "")
             {
-                // double.Parse throws on non-numeric text, as do the decimal and int parses below,
-                // and leaves earlier fields already written but unsaved.
                 double _num = double.Parse(coinInput.text);
                 // Coins are capped at 1e19, so entering 5e20 stores 1e19.
                 if (_num > 1e+19)

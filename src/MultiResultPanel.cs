@@ -123,6 +123,12 @@ public class MultiResultPanel : BasePanel
         resultTxt.text = "第 " + rankResult.ToString() + " 名";
         rewardDiamondObj.SetActive(true);
         rewardDiamondNum = 0;
+        // The reward is looked up for the finished multiplayer level, as the story result does.
+        roadData roadata = Table<roadData>.Find(GameData.Instance.currentMultLevelID);
+        if (roadata != null)
+        {
+            rewardDiamondNum = roadata.diamonds;
+        }
         rewardDiamondTxt.text = "x" + rewardDiamondNum.ToString();
         victoryTxt.gameObject.SetActive(true);
         failTxt.gameObject.SetActive(false);

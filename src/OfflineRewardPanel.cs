@@ -46,8 +46,8 @@ public class OfflineRewardPanel : BasePanel
 
     public override void OnEnter()
     {
-        StartCoroutine("WaitForShowGetBtn");
         this.gameObject.SetActive(true);
+        StartCoroutine("WaitForShowGetBtn");
         panelRoot.localScale = Vector3.zero;
         CG = this.gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

@@ -32,10 +32,10 @@ public class PreviewCam : MonoBehaviour
         frontLight1 = carLightTrans.Find("Front1");
         frontLight2 = carLightTrans.Find("Front2");
 
-        carPreSmokes = carLightTrans.GetComponentsInChildren<ParticleSystem>();
+        // Inactive children are included: the loop below activates them.
+        carPreSmokes = carLightTrans.GetComponentsInChildren<ParticleSystem>(true);
 
-        // Activates every direct child of the light object, which the loop above it leaves
-        // untouched.
+        // Activates every direct child of the light object.
         for (int i = 0; i < carLightTrans.childCount; i++)
         {
             carLightTrans.GetChild(i).gameObject.SetActive(true);

@@ -32,8 +32,10 @@ public class SettingPanel : BasePanel
 		panelRoot.localScale = Vector3.zero;
 		// The CanvasGroup is fetched here, so OnExit must not run before the first OnEnter.
 		CG = gameObject.GetOrAddComponent<CanvasGroup>();
-		// Kills a running fade so reopening mid-close starts again from transparent.
+		// Kills a running fade and close scale so reopening mid-close starts again from transparent
+		// and the close cannot hide the panel.
 		CG.DOKill();
+		panelRoot.DOKill();
 		CG.alpha = 0;
 		CG.DOFade(1, 0.2f).SetUpdate(true).SetEase(Ease.Linear);
 		panelRoot.DOScale(Vector3.one, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);

@@ -249,7 +249,7 @@ public class ShopItemItem : MonoBehaviour
             }
             else
             {
-                return 5 + itemData.level;
+                return 1004 + itemData.level;
             }
         }
         else

@@ -37,7 +37,7 @@ public class UIGameRevive : MonoBehaviour
         StartCoroutine("WaitForClose");
         TGAnalyzeEventHelp.AnalyzeEvent("showRevive");
         // Counts from totalTime to 0; with 5 seconds, 4.2 left shows "5" and the fill is 0.84.
-        DOTween.To(()=>myValue2, x=>myValue2 = x, 0, totalTime).SetEase(Ease.Linear).OnUpdate(()=>{
+        DOTween.To(()=>myValue2, x=>myValue2 = x, 0, totalTime).SetTarget(gameObject).SetEase(Ease.Linear).OnUpdate(()=>{
             countText.text = ((int)(Mathf.Ceil(myValue2))).ToString();
 
             countImage.fillAmount = myValue2 / totalTime;
@@ -64,8 +64,7 @@ public class UIGameRevive : MonoBehaviour
     public void ReviveBtnClick()
     {
 
-        // The tween has no target set, so this kill by gameObject may not stop the countdown
-        // tween.
+        // The countdown tween has this gameObject as its target, so this kill stops it.
         DOTween.Kill(gameObject);
         // Stops the timer first so the auto-decline cannot also call ReviveCallBack.
         StopCoroutine("WaitForClose");

@@ -110,7 +110,9 @@ public class UpgradeCarPanel : BasePanel
 
             arrorImage.transform.position = imageStart.position;
             // SetLoops(-1) repeats forever; each loop snaps the arrow back to imageEnd's start
-            // point and slides again.
+            // point and slides again. The loops of an earlier showing are killed first.
+            arrorImage.transform.DOKill();
+            arrorImage.DOKill();
             arrorImage.transform.DOMove(imageEnd.position, .5f).SetLoops(-1);
             arrorImage.color = Color.white;
             arrorImage.DOFade(0, .5f).SetLoops(-1);

@@ -17,10 +17,10 @@ public class LORVOTEC : LORVOTECBase
     public const string version = "2018111201";
 
     /// <summary>
-    /// Runs once after the first scene has loaded, so the base instance is set up before any scene
-    /// script calls into the SDK.
+    /// Runs once before the first scene's Awake calls, so the base instance is set up before any
+    /// scene script calls into the SDK.
     /// </summary>
-    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     public static void Init()
     {
         LORVOTECBase.Instance.Setup();

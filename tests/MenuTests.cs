@@ -95,7 +95,8 @@ public class MenuTests
         Assert.Contains("recducePriceBox/recducePrice: 5%", shop);
         Transform root = GameObject.Find("Canvas/Panel/ShopPanel(Clone)/shopItemRoot").transform;
         Assert.Equal("打折卡等级2", root.GetChild(0).GetComponent<ShopItemItem>().cardName.text);
-        Assert.Equal("增益卡等级5", root.GetChild(9).GetComponent<ShopItemItem>().cardName.text);
+        Assert.Equal("增益卡等级5", root.GetChild(8).GetComponent<ShopItemItem>().cardName.text);
+        Assert.Equal("打折卡等级1", root.GetChild(9).GetComponent<ShopItemItem>().cardName.text);
     }
 
     [Fact]
@@ -108,6 +109,9 @@ public class MenuTests
         Assert.Contains("CarNameTxt2: Lv.3", Harness.Run("show Canvas/Panel/UpgradeCarPanel(Clone)"));
         Harness.Run("click Canvas/Panel/UpgradeCarPanel(Clone)/freeBtn", "frames 15");
         Assert.Equal(new[] { 1, 1, 3 }, Levels().Take(3));
+        Image arrow = ((UpgradeCarPanel)UIManager.Instance.GetPanel(PanelType.UpgradeCarPanel)).arrorImage;
+        Harness.Run("open UpgradeCarPanel", "frames 15");
+        Assert.Equal(1, DG.Tweening.DOTween.Kill(arrow.transform));
         string car = Harness.Run("show Canvas/Panel/NewCarPanel(Clone)");
         Assert.Contains("CarNameTxt: Lv.3", car);
         Assert.Contains("diamondReward: 5", car);
@@ -160,6 +164,12 @@ public class MenuTests
         double coins = Data.coinNum;
         Harness.Run("click Canvas/Panel/OfflineRewardPanel(Clone)/rewardBtn", "frames 15");
         Assert.Equal(coins + 1200, Data.coinNum);
+        const string claim = "Canvas/Panel/OfflineRewardPanel(Clone)/rewardBtn";
+        Harness.Run("open OfflineRewardPanel", "frames 5");
+        Assert.Null(GameObject.Find(claim));
+        Harness.Run("frames 50");
+        Assert.NotNull(GameObject.Find(claim));
+        Harness.Run("click " + claim, "frames 15");
         string up = Harness.Run("open UpSpeedPanel", "frames 15", "show Canvas/Panel/UpSpeedPanel(Clone)");
         Assert.Contains("timeText: 14:5", up);
         Assert.Contains("Get30: 3.60k", up);

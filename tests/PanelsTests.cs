@@ -41,6 +41,7 @@ public class PanelsTests
         Assert.Equal(Table<CarItem>.Find(3).Name, cam.GetChild(0).name);
         Assert.NotEqual(0f, cam.eulerAngles.y);
         Assert.True(CarGameController.Instance.previewCam.frontLight1.gameObject.activeInHierarchy);
+        Assert.Single(CarGameController.Instance.previewCam.carPreSmokes);
         Assert.Empty(Host.Errors);
     }
 

@@ -68,13 +68,17 @@ public class RaceTests
         Harness.Load();
         GameData.Instance.currentMultLevelID = level;
         Harness.Run("frames 2", "click " + Main + "MultiBtn", "frames 125");
+        // An AI car knocked off the road before the first corner is put back and races on.
+        Map.aiCars[0].transform.position += Vector3.forward * 20;
         Drive(99);
         RunUntil(() => Map.car.isFinish);
         int rank = 1 + Map.aiCars.Count(a => a.isFinish);
         RunUntil(() => Map.aiCars.All(a => a.isFinish));
         Assert.All(Map.aiCars, a => Assert.Equal(aiLevel, a.AILevel));
         Assert.All(Map.aiCars, a => Assert.Equal(Map.roadCornerList.Count, a.roadCornerIndex));
-        Assert.Contains("resultTxt: 第 " + rank + " 名", Harness.Run("frames 80", "show Canvas/Panel/MultiResultPanel(Clone)"));
+        string shown = Harness.Run("frames 80", "show Canvas/Panel/MultiResultPanel(Clone)");
+        Assert.Contains("resultTxt: 第 " + rank + " 名", shown);
+        Assert.Contains("rewardDiamondTxt: x5", shown);
         Assert.Equal(level + 1, GameData.Instance.currentMultLevelID);
         Assert.Empty(Host.Errors);
     }

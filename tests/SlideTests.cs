@@ -73,9 +73,11 @@ public class SlideTests
         StartRace();
         Harness.Run(FlyOff);
         WaitFor(GameController.GameState.REVIVE);
-        Harness.Run("wait 3", "click Canvas/SlideRevive/ReviveBtn");
-        // Racers past the scene's finish line (percent 0.95) in crossing order, the player, then the rest by progress.
+        Harness.Run("wait 3", "click Canvas/SlideRevive/ReviveBtn", "wait 3");
+        // Racers ahead of the revived player have bled their speed down to 10.
         List<AIController> ais = AIManager.Instance.aIControllers;
+        Assert.All(ais, a => Assert.True(a.follower.followSpeed <= 10));
+        // Racers past the scene's finish line (percent 0.95) in crossing order, the player, then the rest by progress.
         List<string> order = new List<string>();
         for (int i = 0; i < 3000 && GameController.gameState == GameController.GameState.PLAYING; i++)
         {
@@ -115,6 +117,8 @@ public class SlideTests
         }
         Assert.True(turned);
         Assert.All(ais, a => Assert.True(a.follower.followSpeed >= 9.9f));
+        Harness.Run("send AIManager/AI1/Racer Boost", "frames 2");
+        Assert.True(ais[1].follower.followSpeed > 12);
         string during = Harness.Run("show AIManager");
         List<PlayerRankData> ranks = Gc.NPCAndPlayerRankList;
         for (int i = 0; i < ranks.Count; i++)
@@ -252,6 +256,8 @@ public class SlideTests
         double took = Gc.Progress;
         Harness.Run("wait 1.5");
         Assert.Equal(f, Player.transform.parent);
+        Assert.Equal(new Vector3(0, -1, 0), Player.transform.localPosition);
+        Assert.Equal(2f, Player.fallingSpeed);
         Assert.True(Gc.followers[0].result.percent > took);
         Assert.Equal(GameController.GameState.PLAYING, GameController.gameState);
         Assert.Empty(Host.Errors);

@@ -27,7 +27,8 @@ namespace UnityEngine
             s_Scenes[name] = build;
         }
 
-        // Destroys the old world (DontDestroyOnLoad objects stay), builds the scene, runs Awake/OnEnable.
+        // Destroys the old world (DontDestroyOnLoad objects stay), builds the scene, runs the first scene's
+        // BeforeSceneLoad methods, then Awake/OnEnable.
         public static void LoadScene(string name)
         {
             if (!s_Scenes.TryGetValue(name, out Action build)) throw new ArgumentException("Scene '" + name + "' is not registered.");
@@ -36,12 +37,12 @@ namespace UnityEngine
             try { build(); }
             catch (Exception e) { Exception(e); }
             finally { Engine.Suspend--; }
-            Engine.ActivateAll();
             if (!s_FirstSceneLoaded)
             {
                 s_FirstSceneLoaded = true;
-                RunInitializers(RuntimeInitializeLoadType.AfterSceneLoad);
+                RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
             }
+            Engine.ActivateAll();
         }
         static void RunInitializers(RuntimeInitializeLoadType type)
         {
