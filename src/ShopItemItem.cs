@@ -249,6 +249,7 @@ public class ShopItemItem : MonoBehaviour
             }
             else
             {
+                //折扣卡排在所有等级的收益卡之后
                 return 1004 + itemData.level;
             }
         }
