@@ -188,23 +188,23 @@ public class CarControllerAI : MonoBehaviour
         this.roadMaxSpeed = this.carItem.Speed;
         // Per-car tuning comes from the item ID. For ID 1: rotateSpeed 81.6 deg/s, carContrl
         // 0.594, AISpeed 0.56. For ID 11, AISpeed is 0.56 - 10*0.0057142857, about 0.503.
-        this.rotateSpeed = ((float)this.carItem.ID) * 1.6f + 80f;
-        this.carContrl = 0.6f - ((float)this.carItem.ID) * 0.006f;
-        this.AISpeed = 0.56f - ((float)(this.carItem.ID - 1)) * 0.0057142857f;
+        this.rotateSpeed = this.carItem.ID * 1.6f + 80f;
+        this.carContrl = 0.6f - this.carItem.ID * 0.006f;
+        this.AISpeed = 0.56f - (this.carItem.ID - 1) * 0.0057142857f;
         // saftDriftDis scales with top speed. Example: AISpeed 0.56 and Speed 20 give 11.2, with a
         // half of 5.6. CalDriftAI uses both.
         this.saftDriftDis = this.AISpeed * this.roadMaxSpeed;
         this.halfSaftDirftDis = this.saftDriftDis * 0.5f;
-        char c = this.AILevel;
-        if (c != 'A')
+        char level = this.AILevel;
+        if (level != 'A')
         {
-            if (c != 'B')
+            if (level != 'B')
             {
-                if (c != 'C')
+                if (level != 'C')
                 {
-                    if (c != 'D')
+                    if (level != 'D')
                     {
-                        if (c == 'S')
+                        if (level == 'S')
                         {
                             this.AIYValue = 90.25f;
                         }
@@ -241,13 +241,13 @@ public class CarControllerAI : MonoBehaviour
         this.smokePs = base.transform.GetComponentsInChildren<ParticleSystem>();
         this.trails = base.transform.GetComponentsInChildren<TrailRenderer>();
         this.StopWheels();
-        for (Int32 i = 0; i < this.trails.Length; i++)
+        for (int i = 0; i < this.trails.Length; i++)
         {
             this.trails[i].gameObject.layer = 0;
             this.trails[i].time = 0f;
             this.trails[i].enabled = false;
         }
-        for (Int32 j = 0; j < this.smokePs.Length; j++)
+        for (int j = 0; j < this.smokePs.Length; j++)
         {
             this.smokePs[j].gameObject.layer = 0;
             // MainModule is a struct handle, but setting duration on it still changes the particle
@@ -260,10 +260,10 @@ public class CarControllerAI : MonoBehaviour
 
     public void ContinueGame()
     {
-        Int32 index = 1;
+        int index = 1;
         // Picks the highest index whose inside point x is still behind the car, and falls back to
         // 1 if none is: as in GameReady, FixedUpdate reads index - 1.
-        for (Int32 i = 1; i < this.roadCornerList.Count; i++)
+        for (int i = 1; i < this.roadCornerList.Count; i++)
         {
             if (base.transform.position.x > this.roadCornerList[i].insidePoint.x)
             {
@@ -282,13 +282,13 @@ public class CarControllerAI : MonoBehaviour
         this.stateTargetAngle = base.transform.eulerAngles.y;
         this.curMoveDir = base.transform.forward;
         this.StopWheels();
-        for (Int32 i = 0; i < this.trails.Length; i++)
+        for (int i = 0; i < this.trails.Length; i++)
         {
             this.trails[i].gameObject.layer = 0;
             this.trails[i].time = 0f;
             this.trails[i].enabled = false;
         }
-        for (Int32 j = 0; j < this.smokePs.Length; j++)
+        for (int j = 0; j < this.smokePs.Length; j++)
         {
             this.smokePs[j].gameObject.layer = 0;
             ParticleSystem.MainModule main = this.smokePs[j].main;
@@ -306,7 +306,7 @@ public class CarControllerAI : MonoBehaviour
         this.UpdateWheelSpeed(this.roadMaxSpeed);
         this.isStart = true;
         Debug.Log("速度：" + this.curMoveSpeed);
-        for (Int32 i = 0; i < this.trails.Length; i++)
+        for (int i = 0; i < this.trails.Length; i++)
         {
             this.trails[i].time = 0.3f;
             this.trails[i].enabled = true;
@@ -465,46 +465,46 @@ public class CarControllerAI : MonoBehaviour
     /// is the corner's inside point shifted by saftDriftDis minus half the road width, then a
     /// random offset of up to saftDriftDis is added or subtracted with equal chance.
     /// </summary>
-    private float CalDriftAI(Int32 driftDir)
+    private float CalDriftAI(int driftDir)
     {
-        Single num = (driftDir != 0) ? (this.roadCorner.insidePoint.z + (this.saftDriftDis - 0.5f * this.roadCorner.roadWidth)) : (this.roadCorner.insidePoint.x - (this.saftDriftDis - 0.5f * this.roadCorner.roadWidth));
-        Int32 num2 = UnityEngine.Random.Range(0, 2);
+        float driftPoint = (driftDir != 0) ? (this.roadCorner.insidePoint.z + (this.saftDriftDis - 0.5f * this.roadCorner.roadWidth)) : (this.roadCorner.insidePoint.x - (this.saftDriftDis - 0.5f * this.roadCorner.roadWidth));
+        int side = UnityEngine.Random.Range(0, 2);
         // Squaring a uniform 0..10 value gives 0..100. Values up to AIYValue map linearly onto the
         // first half of the offset range and the rest map onto the second half, so the chance of
         // landing in the smaller half is sqrt(AIYValue)/10: S 95%, A 90%, B 80%, C 70%, D 60%.
         // Example with AIYValue 64 and halfSaftDirftDis 5.6: a roll of 4 gives 16/64*5.6 = 1.4.
-        Single num3 = UnityEngine.Random.Range(0f, 10f);
-        num3 *= num3;
-        Single num4;
+        float roll = UnityEngine.Random.Range(0f, 10f);
+        roll *= roll;
+        float offset;
         // If AILevel is none of the handled letters, AIYValue stays 0, so every roll takes the
         // second branch, which divides by 100.
-        if (num3 <= this.AIYValue)
+        if (roll <= this.AIYValue)
         {
-            num4 = num3 / this.AIYValue * this.halfSaftDirftDis;
+            offset = roll / this.AIYValue * this.halfSaftDirftDis;
         }
         else
         {
-            num4 = this.halfSaftDirftDis + (num3 - this.AIYValue) / (100f - this.AIYValue) * this.halfSaftDirftDis;
+            offset = this.halfSaftDirftDis + (roll - this.AIYValue) / (100f - this.AIYValue) * this.halfSaftDirftDis;
         }
-        if (num2 == 0)
+        if (side == 0)
         {
             if (driftDir != 0)
             {
-                return num + num4;
+                return driftPoint + offset;
             }
-            return num - num4;
+            return driftPoint - offset;
         }
         else
         {
             if (driftDir != 0)
             {
-                return num - num4;
+                return driftPoint - offset;
             }
-            return num + num4;
+            return driftPoint + offset;
         }
     }
 
-    protected void CarDrift(Single timedelta)
+    protected void CarDrift(float timedelta)
     {
         switch (this.carState)
         {
@@ -545,12 +545,9 @@ public class CarControllerAI : MonoBehaviour
         {
             // The ray starts 1 unit above the car so it still hits road the car has sunk into.
             // Only the Road layer is tested, down to 500 units.
-            Vector3 vector = new Vector3(base.transform.position.x, base.transform.position.y + 1f, base.transform.position.z);
+            Vector3 rayOrigin = new Vector3(base.transform.position.x, base.transform.position.y + 1f, base.transform.position.z);
             RaycastHit raycastHit;
-            if (Physics.Raycast(new Ray(vector, Vector3.down), out raycastHit, 500f, LayerMask.GetMask(new String[]
-            {
-                "Road"
-            })))
+            if (Physics.Raycast(new Ray(rayOrigin, Vector3.down), out raycastHit, 500f, LayerMask.GetMask("Road")))
             {
                 base.transform.position = new Vector3(base.transform.position.x, raycastHit.point.y, base.transform.position.z);
             }
@@ -563,7 +560,7 @@ public class CarControllerAI : MonoBehaviour
         }
     }
 
-    private void CarDriftState(Single timedelta)
+    private void CarDriftState(float timedelta)
     {
         if (this.curMoveSpeed == 0f)
         {
@@ -573,17 +570,17 @@ public class CarControllerAI : MonoBehaviour
         // Turn angle per step = (speed*dt)/(speed*carContrl) = dt/carContrl. Speed cancels, so the
         // yaw rate is fixed, for example about 1.68 rad/s when carContrl is 0.594. The zero-speed
         // guard avoids dividing 0 by 0.
-        Single num = this.curMoveSpeed * timedelta;
-        Single num2 = this.curMoveSpeed * this.carContrl;
-        Single num3 = (float)((this.carState == CarState.DriftLeft) ? 1 : -1) * num / num2;
-        this.carRadian = num3;
+        float moveStep = this.curMoveSpeed * timedelta;
+        float turnRadius = this.curMoveSpeed * this.carContrl;
+        float radian = ((this.carState == CarState.DriftLeft) ? 1 : -1) * moveStep / turnRadius;
+        this.carRadian = radian;
         if (this.IsDirftModelRot)
         {
             RotateCurDir();
         }
         else
         {
-            curMoveDir = RotateByY2(curMoveDir, num3);
+            curMoveDir = RotateByY(curMoveDir, radian);
             EndDrift();
         }
     }
@@ -591,17 +588,17 @@ public class CarControllerAI : MonoBehaviour
     /// <summary>
     /// Rotates dir around the Y axis by rad radians and leaves y unchanged.
     /// </summary>
-    static Vector3 RotateByY2(Vector3 dir, Single rad)
+    static Vector3 RotateByY(Vector3 dir, float rad)
     {
-        var cosA = (Single)Math.Cos(rad);
-        var sinA = (Single)Math.Sin(rad);
+        var cosA = (float)Math.Cos(rad);
+        var sinA = (float)Math.Sin(rad);
         var z = dir.z;
         dir.z = z * cosA - dir.x * sinA;
         dir.x = z * sinA + dir.x * cosA;
         return dir;
     }
 
-    private void CarMoveState(Single timedelta)
+    private void CarMoveState(float timedelta)
     {
         this.curMoveDir = base.transform.forward;
         if (this.carState == CarState.Move && base.transform.eulerAngles.y != this.stateTargetAngle)
@@ -628,7 +625,7 @@ public class CarControllerAI : MonoBehaviour
         this.AddMoveSpeed(timedelta);
     }
 
-    private void AddMoveSpeed(Single timedelta)
+    private void AddMoveSpeed(float timedelta)
     {
         if (this.curMoveSpeed < this.roadMaxSpeed)
         {
@@ -642,7 +639,7 @@ public class CarControllerAI : MonoBehaviour
         }
     }
 
-    private void CarFlyState(Single timedelta)
+    private void CarFlyState(float timedelta)
     {
         this.flyAngle = base.transform.eulerAngles.ClampAngle180();
         // Nose-up pitch (negative x after the ±180 wrap) recovers at -x/60*100 deg/s, clamped to
@@ -674,8 +671,8 @@ public class CarControllerAI : MonoBehaviour
                 this.angleTarget = 0f;
                 this.carState = CarState.Move;
             }
-            this.curMoveDir.z = (Single)(-Math.Cos(3.1415926535897931 * (Double)this.angleTarget / 180.0));
-            this.curMoveDir.x = (Single)Math.Sin(3.1415926535897931 * (Double)this.angleTarget / 180.0);
+            this.curMoveDir.z = (float)(-Math.Cos(Math.PI * this.angleTarget / 180.0));
+            this.curMoveDir.x = (float)Math.Sin(Math.PI * this.angleTarget / 180.0);
         }
         if (this.carState == CarState.DriftRight)
         {
@@ -685,29 +682,28 @@ public class CarControllerAI : MonoBehaviour
                 this.angleTarget = 90f;
                 this.carState = CarState.Move;
             }
-            this.curMoveDir.z = (Single)(-Math.Cos(3.1415926535897931 * (Double)this.angleTarget / 180.0));
-            this.curMoveDir.x = (Single)Math.Sin(3.1415926535897931 * (Double)this.angleTarget / 180.0);
+            this.curMoveDir.z = (float)(-Math.Cos(Math.PI * this.angleTarget / 180.0));
+            this.curMoveDir.x = (float)Math.Sin(Math.PI * this.angleTarget / 180.0);
         }
     }
 
-    private Boolean EndDrift()
+    private bool EndDrift()
     {
         // A left drift ends once the heading's x drops to 0 or below, and a right drift ends once
         // z reaches 0 or above. The return value is not used by CarDriftState.
-        Single num = 0f;
         if (this.carState == CarState.DriftLeft)
         {
-            if (this.curMoveDir.x > num)
+            if (this.curMoveDir.x > 0f)
             {
-                return this.curMoveDir.x - num < 0.05f;
+                return this.curMoveDir.x < 0.05f;
             }
             this.carState = CarState.Move;
         }
         if (this.carState == CarState.DriftRight)
         {
-            if (this.curMoveDir.z < num)
+            if (this.curMoveDir.z < 0f)
             {
-                return num - this.curMoveDir.z < 0.05f;
+                return -this.curMoveDir.z < 0.05f;
             }
             this.carState = CarState.Move;
         }
@@ -800,10 +796,10 @@ public class CarControllerAI : MonoBehaviour
     private void SureRotateY()
     {
         Debug.Log("++++");
-        Single num = Vector3.Dot(base.transform.forward, Vector3.right);
-        Single num2 = Vector3.Dot(base.transform.forward, Vector3.back);
+        float rightDot = Vector3.Dot(base.transform.forward, Vector3.right);
+        float backDot = Vector3.Dot(base.transform.forward, Vector3.back);
         Vector3 eulerAngles = base.transform.eulerAngles;
-        if (num > num2)
+        if (rightDot > backDot)
         {
             eulerAngles.y = 90f;
         }
@@ -811,7 +807,7 @@ public class CarControllerAI : MonoBehaviour
         {
             eulerAngles.y = 180f;
         }
-        Debug.Log(num + "-" + num2);
+        Debug.Log(rightDot + "-" + backDot);
         base.transform.eulerAngles = eulerAngles;
     }
 
@@ -819,17 +815,17 @@ public class CarControllerAI : MonoBehaviour
     {
         if (this.isCanMove)
         {
-            Single num = this.curMoveSpeed * Time.deltaTime;
+            float step = this.curMoveSpeed * Time.deltaTime;
             if (this.carState != CarState.Fly && this.carState != CarState.Finish)
             {
                 // Dividing by cos(pitch) lengthens the step on slopes. At 30 degrees the step is
                 // about 1.155 times longer. SureRotation keeps pitch within -85..40 degrees, which
                 // bounds the factor near 11.5.
-                num /= Mathf.Cos(3.1415927f * base.transform.eulerAngles.x / 180f);
+                step /= Mathf.Cos(Mathf.PI * base.transform.eulerAngles.x / 180f);
                 // Velocity is zeroed each step because movement is done by Translate. Leftover
                 // physics velocity would add to it.
                 this.rigid.velocity = Vector3.zero;
-                base.transform.Translate(this.curMoveDir * num, Space.World);
+                base.transform.Translate(this.curMoveDir * step, Space.World);
             }
         }
     }
@@ -838,34 +834,34 @@ public class CarControllerAI : MonoBehaviour
     {
         // Limits pitch to -85..40 and roll to ±45 degrees. The rotation corrects only the amount
         // past the limit.
-        Vector3 vector = base.transform.eulerAngles.ClampAngle180();
-        Single num = 0f;
-        Single num2 = 0f;
-        if (vector.x > 40f)
+        Vector3 angles = base.transform.eulerAngles.ClampAngle180();
+        float pitchFix = 0f;
+        float rollFix = 0f;
+        if (angles.x > 40f)
         {
-            num = 40f - vector.x;
+            pitchFix = 40f - angles.x;
         }
-        else if (vector.x < -85f)
+        else if (angles.x < -85f)
         {
-            num = -85f - vector.x;
+            pitchFix = -85f - angles.x;
         }
-        if (vector.z > 45f)
+        if (angles.z > 45f)
         {
-            num2 = 45f - vector.z;
+            rollFix = 45f - angles.z;
         }
-        else if (vector.z < -45f)
+        else if (angles.z < -45f)
         {
-            num2 = -45f - vector.z;
+            rollFix = -45f - angles.z;
         }
-        if (num != 0f || num2 != 0f)
+        if (pitchFix != 0f || rollFix != 0f)
         {
-            base.transform.Rotate(num, 0f, num2);
+            base.transform.Rotate(pitchFix, 0f, rollFix);
         }
     }
 
     private void StartWheels()
     {
-        for (Int32 i = 0; i < this.carWheels.Length; i++)
+        for (int i = 0; i < this.carWheels.Length; i++)
         {
             this.carWheels[i].StartTurn();
         }
@@ -873,15 +869,15 @@ public class CarControllerAI : MonoBehaviour
 
     private void StopWheels()
     {
-        for (Int32 i = 0; i < this.carWheels.Length; i++)
+        for (int i = 0; i < this.carWheels.Length; i++)
         {
             this.carWheels[i].StopTurn();
         }
     }
 
-    private void UpdateWheelSpeed(Single speed)
+    private void UpdateWheelSpeed(float speed)
     {
-        for (Int32 i = 0; i < this.carWheels.Length; i++)
+        for (int i = 0; i < this.carWheels.Length; i++)
         {
             this.carWheels[i].UpdateSpeed(speed);
         }
@@ -894,14 +890,14 @@ public class CarControllerAI : MonoBehaviour
     private void StartCarTurn(Vector3 fromDir, Vector3 targetDir)
     {
         this.StopCarTurn();
-        Single number = base.transform.eulerAngles.y;
-        if (number == targetDir.ForwardToAngle().y)
+        float yaw = base.transform.eulerAngles.y;
+        if (yaw == targetDir.ForwardToAngle().y)
         {
             return;
         }
-        this.turnTweener = (TweenerCore<Single, Single, DG.Tweening.Plugins.Options.FloatOptions>)DOTween.To(() => number, delegate (Single v)
+        this.turnTweener = DOTween.To(() => yaw, delegate (float v)
         {
-            number = v;
+            yaw = v;
         }, targetDir.ForwardToAngle().y, this.turnTime).SetEase(DG.Tweening.Ease.OutBack, 1.7f).OnUpdate(delegate ()
         {
             // After Finish the tween stops writing the rotation so it can't fight the finish
@@ -909,7 +905,7 @@ public class CarControllerAI : MonoBehaviour
             if (this.carState != CarState.Finish)
             {
                 Vector3 eulerAngles = base.transform.eulerAngles;
-                eulerAngles.y = number;
+                eulerAngles.y = yaw;
                 eulerAngles.z = 0f;
                 base.transform.eulerAngles = eulerAngles;
             }
@@ -989,7 +985,7 @@ public class CarControllerAI : MonoBehaviour
             {
                 SoundControl.Instance.PlaySound("CoinGet", 1f);
                 other.gameObject.GetComponent<CoinInScene>().Eat();
-                EndLessMapCreater.Instance.getCoin += new decimal(50) * GameData.Instance.coinSpeed;
+                EndLessMapCreater.Instance.getCoin += 50m * GameData.Instance.coinSpeed;
             }
             if (other.gameObject.GetComponent<DiamondInScene>() != null)
             {
@@ -998,18 +994,15 @@ public class CarControllerAI : MonoBehaviour
                 EndLessMapCreater.Instance.getDiamond += 1;
 
             }
-            CarGameController.EventDispatcher.DispatchEvent<Double>("event_updatecoin", GameData.Instance.coinNum);
+            CarGameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
         }
     }
 
-    public Boolean JudgeDie()
+    public bool JudgeDie()
     {
-        Vector3 vector = new Vector3(base.transform.position.x, base.transform.position.y + 1f, base.transform.position.z);
+        Vector3 rayOrigin = new Vector3(base.transform.position.x, base.transform.position.y + 1f, base.transform.position.z);
         RaycastHit raycastHit;
-        if (Physics.Raycast(new Ray(vector, Vector3.down), out raycastHit, 500f, LayerMask.GetMask(new String[]
-        {
-            "Road"
-        })))
+        if (Physics.Raycast(new Ray(rayOrigin, Vector3.down), out raycastHit, 500f, LayerMask.GetMask("Road")))
         {
             this.dieWaitTime = 1.5f;
             if (this.carState == CarState.Move)
@@ -1038,7 +1031,7 @@ public class CarControllerAI : MonoBehaviour
             this.isDie = true;
             Debug.Log("失败，死亡");
             SoundControl.Instance.StopBG();
-            for (Int32 i = 0; i < this.trails.Length; i++)
+            for (int i = 0; i < this.trails.Length; i++)
             {
                 this.trails[i].time = 0f;
                 this.trails[i].enabled = false;
@@ -1066,24 +1059,24 @@ public class CarControllerAI : MonoBehaviour
 
     private void FinishAnim()
     {
-        Vector3 b;
+        Vector3 slide;
         // finishAngle 180 slides the car along -z, otherwise along +x. The slide is 7 to 10 units
         // over 1 s, while the car turns to face finishAngle + 180 in 0.5 s.
         if (this.finishAngle == 180f)
         {
-            b = Vector3.back * UnityEngine.Random.Range(7f, 10f);
+            slide = Vector3.back * UnityEngine.Random.Range(7f, 10f);
         }
         else
         {
-            b = Vector3.right * UnityEngine.Random.Range(7f, 10f);
+            slide = Vector3.right * UnityEngine.Random.Range(7f, 10f);
         }
         Debug.Log("车角度：" + base.transform.eulerAngles.y + "终点角度：" + this.finishAngle);
         base.transform.DORotate(new Vector3(base.transform.eulerAngles.x, this.finishAngle + 180f, base.transform.eulerAngles.z), 0.5f, RotateMode.Fast).SetEase(DG.Tweening.Ease.OutBack);
-        base.transform.DOMove(base.transform.position + b, 1f, false).OnComplete(delegate ()
+        base.transform.DOMove(base.transform.position + slide, 1f, false).OnComplete(delegate ()
         {
             this.rigid.velocity = Vector3.zero;
             this.StopWheels();
-            for (Int32 i = 0; i < this.trails.Length; i++)
+            for (int i = 0; i < this.trails.Length; i++)
             {
                 this.trails[i].time = 0f;
             }
@@ -1124,9 +1117,9 @@ public class CarControllerAI : MonoBehaviour
         this.light2.gameObject.SetActive(false);
     }
 
-    public void SetLightStateByAnim(Boolean lightstate)
+    public void SetLightStateByAnim(bool lightstate)
     {
-        Int32 tempInt = 0;
+        int tempInt = 0;
         // The int tween has no effect of its own and only acts as a 1 s delay before the lights
         // switch.
         DOTween.To(
@@ -1144,7 +1137,7 @@ public class CarControllerAI : MonoBehaviour
             });
     }
 
-    public void SetLightStateNoAnim(Boolean lightstate)
+    public void SetLightStateNoAnim(bool lightstate)
     {
         if (this.light1 != null)
         {
