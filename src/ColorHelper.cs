@@ -52,7 +52,7 @@ public class ColorHelper : MonoBehaviour {
     /// <summary>
     /// 加载环境材质
     /// </summary>
-    public void LoadEnvironmentMaterial(Material m_roadMat, int scenecolorId)
+    public void LoadEnvironmentMaterial(Material roadMat, int scenecolorId)
     {
         m_scenecolorData = Table<scenecolorData>.Find(scenecolorId);
         if (m_scenecolorData == null)
@@ -61,7 +61,7 @@ public class ColorHelper : MonoBehaviour {
             Debug.Log("没有该场景方案");
             return;
         }
-        m_roadMat.mainTexture = roadTextureDic[m_scenecolorData.texture];
+        roadMat.mainTexture = roadTextureDic[m_scenecolorData.texture];
     }
     /// <summary>
     /// 改变环境

@@ -56,10 +56,10 @@ public class GameDataManage : MonoBehaviour
 
         if (PlayerPrefs.HasKey("SaveData"))
         {
-            var text = PlayerPrefs.GetString("SaveData");
+            var json = PlayerPrefs.GetString("SaveData");
             // Overwrites fields on the existing object, so values set in the inspector stay where
             // the JSON has no entry for them.
-            JsonUtility.FromJsonOverwrite(text, mSavaData);
+            JsonUtility.FromJsonOverwrite(json, mSavaData);
 
             // Shop entries are matched to config items by index, so new config items are appended;
             // with 3 saved and 5 configured, indices 3 and 4 are added with their configured
@@ -96,7 +96,7 @@ public class GameDataManage : MonoBehaviour
                 Debug.LogError("检测保存的数据量大于配置的数据,可能删除了部分配置数据,请检查.............如果是确认要删除则忽略");
             }
 
-            Debug.Log("开始读取SaveData数据:" + text);
+            Debug.Log("开始读取SaveData数据:" + json);
         }
         else
         {
