@@ -63,9 +63,7 @@ public class AIController : MonoBehaviour
             Destroy(skinParent.GetChild(0).gameObject);
         }      
 
-        GameObject Skintem;
-        Skintem = Instantiate(skin, skinParent);
-        this.animator = Skintem.GetComponent<Animator>();
+        this.animator = Instantiate(skin, skinParent).GetComponent<Animator>();
         // The crown is looked up under the pelvis bone of the skin's first child. A skin without
         // that bone must carry a CrownShow component instead.
         if (animator.transform.GetChild(0).Find("Character_Pelvis") != null)
@@ -143,25 +141,25 @@ public class AIController : MonoBehaviour
         this.rig.useGravity = false;
         // At 0.1 per axis for 200 frames, the racer drifts 20 units up, 20 sideways and 20 forward
         // in its own space.
-        float tmp = 0.1f;
+        float step = 0.1f;
         for (int i = 0; i < 200; i++)
         {
             if (isleft)
             {
-                this.transform.Translate(Vector3.up * tmp, Space.Self);
-                this.transform.Translate(Vector3.left * tmp, Space.Self);
-                this.transform.Translate(Vector3.forward * tmp, Space.Self);
+                this.transform.Translate(Vector3.up * step, Space.Self);
+                this.transform.Translate(Vector3.left * step, Space.Self);
+                this.transform.Translate(Vector3.forward * step, Space.Self);
             }
             else
             {
-                this.transform.Translate(Vector3.up * tmp, Space.Self);
-                this.transform.Translate(Vector3.right * tmp, Space.Self);
-                this.transform.Translate(Vector3.forward * tmp, Space.Self);
+                this.transform.Translate(Vector3.up * step, Space.Self);
+                this.transform.Translate(Vector3.right * step, Space.Self);
+                this.transform.Translate(Vector3.forward * step, Space.Self);
             }
             // Keeps only the yaw, so the body stays level while it drifts.
-            Vector3 tmpRotate = Vector3.zero;
-            tmpRotate.y = this.transform.localEulerAngles.y;
-            transform.localEulerAngles = tmpRotate;
+            Vector3 yawOnly = Vector3.zero;
+            yawOnly.y = this.transform.localEulerAngles.y;
+            transform.localEulerAngles = yawOnly;
             yield return null;
         }
 

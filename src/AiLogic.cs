@@ -25,7 +25,7 @@ public class AiLogic : MonoBehaviour
     public AiSmallState aiSmallState;
 
     public Text rankText;
-    int time;
+    int missesInRow;
     public bool IsSuperSpeed;
     public bool IsSuperSpeedB;
 
@@ -69,7 +69,7 @@ public class AiLogic : MonoBehaviour
             else if(OtherProp[0].transform.tag== "Stone")
             {
                 // For a centred stone, the racer picks a side at random, ±50 degrees.
-                float[] nums = { -50f, 50f };
+                float[] sideAngles = { -50f, 50f };
                 switch (OtherProp[0].transform.GetComponent<StoneBroken>().state)
                 {
                     case StoneState.left:
@@ -79,7 +79,7 @@ public class AiLogic : MonoBehaviour
                         StartCoroutine("AiMove", -50);
                         break;
                     case StoneState.center:
-                        StartCoroutine("AiMove", nums[Random.Range(0,2)]);
+                        StartCoroutine("AiMove", sideAngles[Random.Range(0,2)]);
                         break;
                     case StoneState.sides:
                         StartCoroutine("AiMove", 0);
@@ -123,19 +123,19 @@ public class AiLogic : MonoBehaviour
     /// </summary>
     bool GaiLv()
     {
-        if (time == 1)
+        if (missesInRow == 1)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         if (Random.Range(0, 4) < 3)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         else
         {
-            time = 1;
+            missesInRow = 1;
             return false;
         }
     }

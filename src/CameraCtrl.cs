@@ -146,8 +146,8 @@ public class CameraCtrl : MonoBehaviour
             cameraFollower.SetPercent(playerFollower.result.percent);
             // The camera slides sideways with the player's lane. An offset of 40 degrees moves it
             // 0.4 units.
-            Vector3 tmp = new Vector3(playerFollower.motion.rotationOffset.z * 0.01f, runFollowerTransform.GetChild(0).localPosition.y, runFollowerTransform.GetChild(0).localPosition.z);
-            runFollowerTransform.GetChild(0).localPosition = tmp;
+            Vector3 lanePosition = new Vector3(playerFollower.motion.rotationOffset.z * 0.01f, runFollowerTransform.GetChild(0).localPosition.y, runFollowerTransform.GetChild(0).localPosition.z);
+            runFollowerTransform.GetChild(0).localPosition = lanePosition;
 
             if (smoothTimeCount > 0)
             {

@@ -14,7 +14,7 @@ public class Creat : MonoBehaviour
     public GameObject[] StonePropPrefab;
     public SplineFollower follwer;
 
-    int time;
+    int missesInRow;
     // Start is called before the first frame update
     void Awake()
     {
@@ -60,14 +60,12 @@ public class Creat : MonoBehaviour
                 // is read.
                 yield return null;
                 int index = Random.Range(0, StonePropPrefab.Length);
-                GameObject g;
-            
-                g = Instantiate(StonePropPrefab[index]);
-                g.transform.position =transform.position;
+                GameObject stone = Instantiate(StonePropPrefab[index]);
+                stone.transform.position =transform.position;
                 // The obstacle is turned 90 degrees in yaw relative to the path direction.
-                g.transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y+90, transform.eulerAngles.z);
+                stone.transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y+90, transform.eulerAngles.z);
 
-                g.transform.SetParent(GameObject.FindWithTag("Road").transform);
+                stone.transform.SetParent(GameObject.FindWithTag("Road").transform);
             }
         }
     }
@@ -79,19 +77,19 @@ public class Creat : MonoBehaviour
     /// </summary>
     bool GaiLv()
     {
-        if (time == 1)
+        if (missesInRow == 1)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         if (Random.Range(0, 2) == 0)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         else
         {
-            time = 1;
+            missesInRow = 1;
             return false;
         }
     }

@@ -100,15 +100,15 @@ public class NameCreater : MonoBehaviour
         }
         //list添加剩余的，包装成playerxxxxx的样式
         List<int> otherids = new List<int>();
-        int playerName = 0;
+        int playerNumber = 0;
         // If the player is "player" plus a number, that number is excluded. Other names parse to
         // 0, which is outside the range.
-        int.TryParse(GetPlayerName().Replace("player", ""), out playerName);
+        int.TryParse(GetPlayerName().Replace("player", ""), out playerNumber);
         for (int i = 0; i < count - listcount; i++)
         {
             // The integer upper bound is exclusive, so numbers fall between 10000 and 99998.
             int random = UnityEngine.Random.Range(10000, 99999);
-            while (otherids.Contains(random) || playerName == random)
+            while (otherids.Contains(random) || playerNumber == random)
             {
                 random = UnityEngine.Random.Range(10000, 99999);
             }

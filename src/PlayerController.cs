@@ -307,10 +307,10 @@ public class PlayerController : MonoBehaviour
 
         if (isRelease)
         {
-            Vector3 oldOffset2 = parentFollower.motion.rotationOffset;
+            Vector3 releaseOffset = parentFollower.motion.rotationOffset;
             // After release the tilt eases 4% per frame back toward 0.
-            oldOffset2.z = Mathf.Lerp(oldOffset2.z, 0f, 0.04f);
-            parentFollower.motion.rotationOffset = oldOffset2;
+            releaseOffset.z = Mathf.Lerp(releaseOffset.z, 0f, 0.04f);
+            parentFollower.motion.rotationOffset = releaseOffset;
         }
     }
 
@@ -413,8 +413,8 @@ public class PlayerController : MonoBehaviour
         StartCoroutine("CanFlyCoroutine");
         rig.isKinematic = true;
 
-        //运动方向
-        Vector3 initialForward = transform.position;
+        //当前位置
+        Vector3 initialPos = transform.position;
 
         //滑道设置成当前for条目
         parentFollower.SetPercent(projector.result.percent);
@@ -424,7 +424,7 @@ public class PlayerController : MonoBehaviour
         //计算飞机的偏移角度
         Vector3 parentPos = parentFollower.transform.position;
         Vector3 parentBack = parentPos + Vector3.down;
-        Vector3 initialBack = initialForward - parentPos;
+        Vector3 initialBack = initialPos - parentPos;
         Vector3 parentVecBack = parentBack - parentPos;
         // The angle between straight down and the direction to the player. It is capped one degree
         // under toFlyAngle (59 for 60), so landing can never set off flight again.

@@ -15,7 +15,7 @@ public class SpeedAddCreat : MonoBehaviour
     /// </summary>
     float[] AddAngle = { 45, 0, -45 };
     public GameObject AddPrefab;
-    int time;
+    int missesInRow;
     // Start is called before the first frame update
     void Start()
     {
@@ -66,20 +66,19 @@ public class SpeedAddCreat : MonoBehaviour
     /// </summary>
     bool GaiLv()
     {
-        if (time == 1)
+        if (missesInRow == 1)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
-        int num = UnityEngine.Random.Range(0, 2);
-        if (num == 0)
+        if (UnityEngine.Random.Range(0, 2) == 0)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         else
         {
-            time = 1;
+            missesInRow = 1;
             return false;
         }
 

@@ -19,8 +19,8 @@ public class UIGameOver : MonoBehaviour
     /// <summary>
     /// Shows the value as a whole percent, so 75 displays as "75%".
     /// </summary>
-    public void SetCompleteText(int i)
+    public void SetCompleteText(int percent)
     {
-        CompleteText.text = string.Format("{0}%", i);
+        CompleteText.text = string.Format("{0}%", percent);
     }
 }

@@ -32,15 +32,15 @@ public class UIGameRevive : MonoBehaviour
     /// </summary>
     public void Init(double progress)
     {
-        float myValue2 = this.totalTime;
+        float timeLeft = this.totalTime;
         jumpBtn.SetActive(false);
         StartCoroutine("WaitForClose");
         TGAnalyzeEventHelp.AnalyzeEvent("showRevive");
         // Counts from totalTime to 0; with 5 seconds, 4.2 left shows "5" and the fill is 0.84.
-        DOTween.To(()=>myValue2, x=>myValue2 = x, 0, totalTime).SetTarget(gameObject).SetEase(Ease.Linear).OnUpdate(()=>{
-            countText.text = ((int)(Mathf.Ceil(myValue2))).ToString();
+        DOTween.To(()=>timeLeft, x=>timeLeft = x, 0, totalTime).SetTarget(gameObject).SetEase(Ease.Linear).OnUpdate(()=>{
+            countText.text = ((int)(Mathf.Ceil(timeLeft))).ToString();
 
-            countImage.fillAmount = myValue2 / totalTime;
+            countImage.fillAmount = timeLeft / totalTime;
         }).OnComplete(()=>{
             countText.text = 0.ToString();
         });
