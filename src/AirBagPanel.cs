@@ -172,28 +172,28 @@ public class AirBagPanel : BasePanel
         });
 
     }
-    int time = 0;
+    int missesInRow = 0;
     /// <summary>
     /// The ad button shows 2 times in 3. After a gem-button result, the next call always returns
     /// true, so the gem button never shows twice in a row.
     /// </summary>
     bool GaiLv()
     {
-        if (time == 1)
+        if (missesInRow == 1)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         else
         {
             if (UnityEngine.Random.Range(0, 3) < 2)
             {
-                time = 0;
+                missesInRow = 0;
                 return true;
             }
             else
             {
-                time = 1;
+                missesInRow = 1;
                 return false;
             }
         }

@@ -276,26 +276,26 @@ public class UpgradeCarPanel : BasePanel
         }
 
     }
-    int time;
+    int missesInRow;
     /// <summary>
     /// Coin flip that never returns false twice in a row: after a false, the next call is always
     /// true.
     /// </summary>
     bool GaiLv()
     {
-        if (time == 1)
+        if (missesInRow == 1)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         if (UnityEngine.Random.Range(0, 2) < 1)
         {
-            time = 0;
+            missesInRow = 0;
             return true;
         }
         else
         {
-            time = 1;
+            missesInRow = 1;
             return false;
         }
     }
