@@ -123,7 +123,7 @@ public class ClgResultPanel : BasePanel
         roadData roadtable = Table<roadData>.Find(GameData.Instance.currentLevelID);
         if (roadtable != null)
         {
-            rewardDiamondNum = (decimal)roadtable.diamonds;
+            rewardDiamondNum = roadtable.diamonds;
         }
 
         rewardBtn.gameObject.SetActive(true);

@@ -70,13 +70,13 @@ public class GameTestSetting : MonoBehaviour
             }
             if (coinInput.text != "")
             {
-                double _num = double.Parse(coinInput.text);
+                double _coin = double.Parse(coinInput.text);
                 // Coins are capped at 1e19, so entering 5e20 stores 1e19.
-                if (_num > 1e+19)
+                if (_coin > 1e+19)
                 {
-                    _num = 1e+19;
+                    _coin = 1e+19;
                 }
-                GameData.Instance.coinNum = _num;
+                GameData.Instance.coinNum = _coin;
             }
             if (diamondInput.text != "")
             {

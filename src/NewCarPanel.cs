@@ -21,7 +21,7 @@ public class NewCarPanel : BasePanel
     public Button freeBtn;
     public Button CloseBtn;
 
-    bool isBigSeven=false;
+    bool isLevelThreeOrAbove=false;
     public int diamondreward = 0;
     CanvasGroup CG;
     public Transform panelRoot;
@@ -67,7 +67,7 @@ public class NewCarPanel : BasePanel
         // newcar_diamond and never show the free button.
         if (carItem.ID >= 3)
         {
-            isBigSeven = true;
+            isLevelThreeOrAbove = true;
 
             Debug.Log("TJCfg.adOpen" + TJCfg.adOpen+"@@@@@@@@@@@@");
 
@@ -107,7 +107,7 @@ public class NewCarPanel : BasePanel
         }
         else
         {
-            isBigSeven = false;
+            isLevelThreeOrAbove = false;
             diamondreward = carItem.newcar_diamond;
             if (diamondreward > 0)
             {
@@ -237,9 +237,7 @@ public class NewCarPanel : BasePanel
         if (gameObject.activeInHierarchy)
 
         {
-            string coinstr = "";
-            coinstr = MyExtension.FormatNum((decimal)coinnum, 2);
-            coinTxt.text = coinstr;
+            coinTxt.text = MyExtension.FormatNum((decimal)coinnum, 2);
 
         }
 

@@ -102,8 +102,8 @@ public class RedPointManager : MonoBehaviour
         {
             // The stored value is a tick count for when free draws come back; an empty or bad
             // string parses as 0, which is in the past and so refills.
-            long curTick = UtilTools.LongParse(GameData.Instance.restorefreeTime, 0);
-            TimeSpan spaceTime = new DateTime(curTick) - DateTime.Now;
+            long restoreTick = UtilTools.LongParse(GameData.Instance.restorefreeTime, 0);
+            TimeSpan spaceTime = new DateTime(restoreTick) - DateTime.Now;
             if (spaceTime.TotalSeconds <= 0)
             {
                 // Refill to three free draws and clear the timer so it is not applied twice.
@@ -118,8 +118,8 @@ public class RedPointManager : MonoBehaviour
     /// <summary>
     /// 检测and同步红点  免费商店
     /// </summary>
-    /// <param name="lottertFreeBtn"></param>
-    public void SyncShop(GameObject lottertFreeBtn)
+    /// <param name="shopFreeBtn"></param>
+    public void SyncShop(GameObject shopFreeBtn)
     {
         bool canBuy = false;
         // Checks car levels 1 to 50; any one offering an ad purchase shows the dot.
@@ -131,6 +131,6 @@ public class RedPointManager : MonoBehaviour
             }
         }
 
-        lottertFreeBtn.SetActive(canBuy);
+        shopFreeBtn.SetActive(canBuy);
     }
 }

@@ -24,16 +24,16 @@ public class SelectItem : MonoBehaviour
     /// <summary>
     /// 是否显示解锁条件
     /// </summary>
-    bool isLock;
+    bool isUnlocked;
 
     /// <param name="sprite">车辆美术Img</param>
-    /// <param name="islock">是否显示解锁条件</param>
+    /// <param name="unlocked">是否显示解锁条件</param>
     /// <param name="pos">位置</param>
-    public void SetItem(Sprite sprite, bool islock, Vector2 pos, CarItem caritem)
+    public void SetItem(Sprite sprite, bool unlocked, Vector2 pos, CarItem caritem)
     {
         this.gameObject.SetActive(true);
         Img.sprite = sprite;
-        isLock = islock;
+        isUnlocked = unlocked;
         carItem = caritem;
 
         float scale = sprite.rect.height / sprite.rect.width; 
@@ -41,9 +41,8 @@ public class SelectItem : MonoBehaviour
 
         recttrans.anchoredPosition = pos;
 
-        // In this component true means unlocked: the car is shown in colour and the lock hint
-        // hidden.
-        if (islock)
+        // An unlocked car is shown in colour and the lock hint hidden.
+        if (unlocked)
         {
             lockImg.enabled = false;
             Img.color = Color.white;
@@ -61,7 +60,7 @@ public class SelectItem : MonoBehaviour
     /// </summary>
     public void UnLockCar()
     {
-        isLock = true;
+        isUnlocked = true;
         lockImg.enabled = false;
         Img.color = Color.white;
     }

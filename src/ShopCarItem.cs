@@ -115,17 +115,17 @@ public class ShopCarItem : MonoBehaviour
                     GameData.Instance.coinNum -= coinPriceCost;
                     TipManager.ins.ShowText("购买成功");
                     // Per-level purchase count kept in PlayerPrefs.
-                    var temp = PlayerPrefs.GetInt("CarBuyCount" + carLevel, 0);
-                    temp++;
-                    PlayerPrefs.SetInt("CarBuyCount" + carLevel, temp);
+                    var buyCount = PlayerPrefs.GetInt("CarBuyCount" + carLevel, 0);
+                    buyCount++;
+                    PlayerPrefs.SetInt("CarBuyCount" + carLevel, buyCount);
                     SyncItemState();
                     SoundControl.Instance.PlaySoundUI("BuyCar");
                     // A return of -1 means no upgrade panel; only then is the mission event
                     // raised, and only for levels above 2.
-                    int check = BuyCarManager.Instance.CheckUpgradeCar(carLevel);
-                    if (check != -1)
+                    int levelUp = BuyCarManager.Instance.CheckUpgradeCar(carLevel);
+                    if (levelUp != -1)
                     {
-                        (UIManager.Instance.GetPanel(PanelType.UpgradeCarPanel) as UpgradeCarPanel).SetCar(carLevel, check);
+                        (UIManager.Instance.GetPanel(PanelType.UpgradeCarPanel) as UpgradeCarPanel).SetCar(carLevel, levelUp);
                     }
                     else
                     {

@@ -29,19 +29,19 @@ public class ShopItemUpdataState : MonoBehaviour
             default:
                 break;
             //锁住状态
-            case 0:
+            case (int)ShopType.Locked:
                 BtnSelected.gameObject.SetActive(false);
                 BtnOwned.gameObject.SetActive(false);
                 BtnLocked.gameObject.SetActive(true);
                 break;
 
-            case 1:
+            case (int)ShopType.Selected:
 
                 BtnSelected.gameObject.SetActive(true);
                 BtnOwned.gameObject.SetActive(false);
                 BtnLocked.gameObject.SetActive(false);
                 break;
-            case 2:
+            case (int)ShopType.Ownered:
                 BtnSelected.gameObject.SetActive(false);
                 BtnOwned.gameObject.SetActive(true);
                 BtnLocked.gameObject.SetActive(false);

@@ -153,11 +153,11 @@ public class UpSpeedPanel : BasePanel
         
         MrAdManager.Event("diaspeedz");
         //产量
-        double num = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+        double outcoinSpeed = SlotPanel.Instance.UpdateOutccputSpeed();
         CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 100, Vector3.zero, 0);
         // 0.5 × 3600 = 1800 seconds of output, the same amount shown in Get30. The panel stays
         // open afterwards.
-        GameData.Instance.coinNum += (num) * 0.5f * 60 * 60;
+        GameData.Instance.coinNum += (outcoinSpeed) * 0.5f * 60 * 60;
 
 
     }
@@ -171,9 +171,9 @@ public class UpSpeedPanel : BasePanel
             if(ok)
             {
                 //产量
-                double num = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+                double outcoinSpeed = SlotPanel.Instance.UpdateOutccputSpeed();
                 CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 100, Vector3.zero, 0);
-                GameData.Instance.coinNum += (num) * 0.5f * 60 * 60;
+                GameData.Instance.coinNum += (outcoinSpeed) * 0.5f * 60 * 60;
                 MrAdManager.Event("advspeedz");
             }
         });

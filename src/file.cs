@@ -911,7 +911,7 @@ public class WXMiniController:BelviNia.TJIOS.MonoSingleton<WXMiniController>
     /// <summary>
     /// 初始化小游戏推广数据
     /// </summary>
-    public void InitWXMini(String gameKey, String weixinKey)
+    public void InitWXMini(string gameKey, string weixinKey)
     {
         this.InitReyun(gameKey);
         this.Init(weixinKey);
