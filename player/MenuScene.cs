@@ -43,7 +43,7 @@ public static class MenuScene
     public static GameObject Panel(PanelType t)
     {
         GameObject go = global::Build.Prefab("UI/" + t, true);
-        global::Build.Fill((Component)go.AddComponent(typeof(BasePanel).Assembly.GetType(t.ToString())));
+        global::Build.Fill(go.AddComponent(typeof(BasePanel).Assembly.GetType(t.ToString())));
         return go;
     }
 

@@ -8,11 +8,11 @@ public static class ShopScene
 {
     public static void Build(GameObject scripts, Transform ui)
     {
-        MainPanel main = P<MainPanel>(PanelType.MainPanel);
+        MainPanel main = Panel<MainPanel>(PanelType.MainPanel);
         Label(main.taskTip, "!");
         main.transform.Find("TimePropPanelBtn").SetParent(main.timePropBtn.transform, false);
 
-        ShopPanel shop = P<ShopPanel>(PanelType.ShopPanel);
+        ShopPanel shop = Panel<ShopPanel>(PanelType.ShopPanel);
         ShopCarItem car = Template<ShopCarItem>(shop.shopCarItem);
         car.canBuy.onClick.AddPersistentListener(car, "Buy");
         Label(car.adBuy, "免费");
@@ -27,9 +27,9 @@ public static class ShopScene
         Label(card.LockedBtn, "未解锁");
         Label(card.UnLocked, "已拥有");
 
-        P<NewCarPanel>(PanelType.NewCarPanel).diamondReward.AddComponent<Text>();
+        Panel<NewCarPanel>(PanelType.NewCarPanel).diamondReward.AddComponent<Text>();
 
-        CritPanel crit = P<CritPanel>(PanelType.CritPanel);
+        CritPanel crit = Panel<CritPanel>(PanelType.CritPanel);
         crit.panel.SetParent(crit.panelBg.transform, false);
         foreach (Component c in new Component[] { crit.nowImg, crit.targetImg, crit.nowTxt, crit.targetTxt })
         {
@@ -38,17 +38,17 @@ public static class ShopScene
         B.Button(crit.panel, "GetBtn", crit, "GetBtnClick");
         crit.panelBg.gameObject.SetActive(false);
 
-        TimePropPanel time = P<TimePropPanel>(PanelType.TimePropPanel);
+        TimePropPanel time = Panel<TimePropPanel>(PanelType.TimePropPanel);
         for (int i = 1; i <= 3; i++)
         {
             B.Button(time.panel, "BuyBtn" + i, time, "BuyBtn" + i + "Click");
         }
 
-        AirBagPanel bag = P<AirBagPanel>(PanelType.AirBagPanel);
+        AirBagPanel bag = Panel<AirBagPanel>(PanelType.AirBagPanel);
         Label(bag.CarX4, "2辆4级车");
         Label(bag.SpeedUpX5, "5倍加速");
 
-        TaskPanel task = P<TaskPanel>(PanelType.TaskPanel);
+        TaskPanel task = Panel<TaskPanel>(PanelType.TaskPanel);
         foreach (MissionItem row in new[] { task.missionItem, task.achieveItem })
         {
             row.GetBtnObj.onClick.AddPersistentListener(row, "GetBtnClick");
@@ -57,7 +57,7 @@ public static class ShopScene
         }
     }
 
-    static T P<T>(PanelType t) where T : Component
+    static T Panel<T>(PanelType t) where T : Component
     {
         return ((GameObject)Resources.Load("UI/" + t)).GetComponent<T>();
     }

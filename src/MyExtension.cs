@@ -11,28 +11,28 @@ public static class MyExtension
     /// </summary>
     public static string FormatNum(this decimal num, int decimals)
     {
-        string f = "f" + decimals;
+        string format = "f" + decimals;
         if (num < 1000)
         {
             return num.ToString("f0");
         }
         else if (num < 1000000)
         {
-            return (num / 1000).ToString(f) + "k";
+            return (num / 1000).ToString(format) + "k";
         }
         else if (num < 1000000000)
         {
-            return (num / 1000000).ToString(f) + "m";
+            return (num / 1000000).ToString(format) + "m";
         }
         else if (num < 1000000000000)
         {
-            return (num / 1000000000).ToString(f) + "b";
+            return (num / 1000000000).ToString(format) + "b";
         }
         else if (num < 1000000000000000)
         {
-            return (num / 1000000000000).ToString(f) + "t";
+            return (num / 1000000000000).ToString(format) + "t";
         }
-        return 999.ToString(f) + "t";
+        return 999.ToString(format) + "t";
     }
 
     public static string FormatNum(this double num, int decimals)

@@ -106,31 +106,31 @@ public class SlotPanel : MonoBehaviour
         {
             return;
         }
-        CarItem a = from.carItemUI.carItem;
-        CarItem b = slot.carItemUI.carItem;
-        if (b != null && a.ID == b.ID && a.ID < GameData.Instance.MaxLevel)
+        CarItem fromCar = from.carItemUI.carItem;
+        CarItem toCar = slot.carItemUI.carItem;
+        if (toCar != null && fromCar.ID == toCar.ID && fromCar.ID < GameData.Instance.MaxLevel)
         {
             //合成，幸运合成跳两级
-            int up = a.ID + 2 <= GameData.Instance.MaxLevel && Random.Range(0, 10) == 0 ? 2 : 1;
+            int up = fromCar.ID + 2 <= GameData.Instance.MaxLevel && Random.Range(0, 10) == 0 ? 2 : 1;
             currentCreateSlot = slot;
             from.carItemUI.SetItem(null);
-            slot.carItemUI.SetItem(SlotManager.Instance.GetCarItemById(a.ID + up));
+            slot.carItemUI.SetItem(SlotManager.Instance.GetCarItemById(fromCar.ID + up));
             playEffect(slot.transform.position);
             SoundControl.Instance.PlaySoundUI("Merge");
             if (up == 2)
             {
-                (UIManager.Instance.GetPanel(PanelType.CritPanel) as CritPanel).TriggerCritCar(a.ID + 1, a.ID + 2);
+                (UIManager.Instance.GetPanel(PanelType.CritPanel) as CritPanel).TriggerCritCar(fromCar.ID + 1, fromCar.ID + 2);
             }
             CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", 1);
-            if (a.ID + up >= 3)
+            if (fromCar.ID + up >= 3)
             {
-                CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", a.ID + up);
+                CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", fromCar.ID + up);
             }
         }
         else
         {
-            from.carItemUI.SetItem(b);
-            slot.carItemUI.SetItem(a);
+            from.carItemUI.SetItem(toCar);
+            slot.carItemUI.SetItem(fromCar);
         }
     }
 

@@ -6,7 +6,7 @@ using Xunit;
 
 public class MenuTests
 {
-    const string M = "Canvas/Panel/MainPanel(Clone)/";
+    const string Main = "Canvas/Panel/MainPanel(Clone)/";
     const string Row = "Canvas/Panel/ShopPanel(Clone)/shopCarItemRoot/shopCarItem(Clone)/";
     const string Task = "Canvas/Panel/TaskPanel(Clone)/";
 
@@ -43,13 +43,13 @@ public class MenuTests
     public void MainScreenShowsTotalsAndCoinEventsReachOpenPanels()
     {
         Harness.Load();
-        string main = Harness.Run("show " + M);
+        string main = Harness.Run("show " + Main);
         foreach (string s in new[] { "coinTxt: 1.00k", "diamondTxt: 10", "levelTxt: 1", "challengeTxt: 3" })
         {
             Assert.Contains(s, main);
         }
-        Harness.Run("click " + M + "ShopPanelBtn", "frames 15", "click " + M + "ShopPanelBtn", "click " + Row + "canBuy");
-        Assert.Contains("coinTxt: 900", Harness.Run("show " + M + "coinTxt"));
+        Harness.Run("click " + Main + "ShopPanelBtn", "frames 15", "click " + Main + "ShopPanelBtn", "click " + Row + "canBuy");
+        Assert.Contains("coinTxt: 900", Harness.Run("show " + Main + "coinTxt"));
         Assert.Single(GameObject.Find("Canvas/Panel").GetComponentsInChildren<ShopPanel>(true));
         Assert.Empty(Host.Errors);
     }
@@ -118,7 +118,7 @@ public class MenuTests
         Harness.Run("click Canvas/Panel/NewCarPanel(Clone)/freeBtn", "frames 15");
         Assert.Equal(14, Data.diamondsNum);
         UnityEngine.Random.InitState(14);
-        Harness.Run("click " + M + "SlotPanel/slotRoot/Slot0", "click " + M + "SlotPanel/slotRoot/Slot1");
+        Harness.Run("click " + Main + "SlotPanel/slotRoot/Slot0", "click " + Main + "SlotPanel/slotRoot/Slot1");
         Assert.Equal(new[] { 0, 3, 3 }, Levels().Take(3));
         string crit = Harness.Run("frames 15", "show Canvas/Panel/CritPanel(Clone)");
         Assert.Contains("nowTxt: Lv2", crit);
@@ -143,7 +143,7 @@ public class MenuTests
             Harness.Run("click Canvas/Panel/UpgradeCarPanel(Clone)/rewardBtn", "frames 15");
             Assert.Equal(new[] { 1, 1, 3 }, Levels().Take(3));
             double coins = Data.coinNum;
-            Harness.Run("open UpSpeedPanel", "click Canvas/Panel/UpSpeedPanel(Clone)/rewardBtn", "click " + M + "awardRoot/AirBagBtn", "click Canvas/Panel/AirBagPanel(Clone)/rewardBtn");
+            Harness.Run("open UpSpeedPanel", "click Canvas/Panel/UpSpeedPanel(Clone)/rewardBtn", "click " + Main + "awardRoot/AirBagBtn", "click Canvas/Panel/AirBagPanel(Clone)/rewardBtn");
             Assert.Equal(coins + (1 + 1 + 4) * 1800, Data.coinNum);
             Assert.Equal(0, Data.diamondsNum);
             Assert.True(PlayerPrefs.HasKey("up5RateSpeedTarget"));
@@ -190,17 +190,17 @@ public class MenuTests
     {
         Harness.Load();
         Data.diamondsNum = 2;
-        Harness.Run("click " + M + "awardRoot/AirBagBtn", "frames 15");
+        Harness.Run("click " + Main + "awardRoot/AirBagBtn", "frames 15");
         AirBagPanel bag = GameObject.Find("Canvas/Panel/AirBagPanel(Clone)").GetComponent<AirBagPanel>();
         Harness.Run("click Canvas/Panel/AirBagPanel(Clone)/freeBtn", "frames 15");
         Assert.Equal(bag.lotteryGift == LotteryPanel.LotteryGift.CarX4, Levels()[2] == 4 && Levels()[3] == 4);
         Assert.Equal(bag.lotteryGift == LotteryPanel.LotteryGift.SpeedUpX5, PlayerPrefs.HasKey("up5RateSpeedTarget"));
-        Assert.Null(GameObject.Find(M + "awardRoot"));
+        Assert.Null(GameObject.Find(Main + "awardRoot"));
         Harness.Run("wait 61");
-        Assert.NotNull(GameObject.Find(M + "awardRoot/AirBagBtn"));
-        Harness.Run("click " + M + "SuperAirBagBtn", "click Canvas/Panel/SuperAirBag(Clone)/freeBtn", "frames 15");
+        Assert.NotNull(GameObject.Find(Main + "awardRoot/AirBagBtn"));
+        Harness.Run("click " + Main + "SuperAirBagBtn", "click Canvas/Panel/SuperAirBag(Clone)/freeBtn", "frames 15");
         Assert.Contains(6, Levels());
-        Harness.Run("click " + M + "CurrencyPanelBtn", "click " + M + "FastSpeedPanelBtn", "click Canvas/Panel/CurrencyPanel(Clone)/closeBtn", "click Canvas/Panel/FastSpeedPanel(Clone)/closeBtn");
+        Harness.Run("click " + Main + "CurrencyPanelBtn", "click " + Main + "FastSpeedPanelBtn", "click Canvas/Panel/CurrencyPanel(Clone)/closeBtn", "click Canvas/Panel/FastSpeedPanel(Clone)/closeBtn");
         Assert.Null(GameObject.Find("Canvas/Panel/FastSpeedPanel(Clone)"));
         Assert.Equal(new[] { "TJAds.ShowBanner BottomCentPlus", "TJAds.RemoveBanner", "TJAds.RemoveBanner" }, SdkStandIn.Calls.TakeLast(4).Skip(1));
         Assert.Empty(Host.Errors);
@@ -211,19 +211,19 @@ public class MenuTests
     {
         Harness.Load();
         CarGameController.Instance.AddFreeCar(1, 8);
-        Harness.Run("click " + M + "TaskPanelBtn", "frames 15");
+        Harness.Run("click " + Main + "TaskPanelBtn", "frames 15");
         for (int i = 0; i < 10; i += 2)
         {
-            Harness.Run("click " + M + "SlotPanel/slotRoot/Slot" + i, "click " + M + "SlotPanel/slotRoot/Slot" + (i + 1));
+            Harness.Run("click " + Main + "SlotPanel/slotRoot/Slot" + i, "click " + Main + "SlotPanel/slotRoot/Slot" + (i + 1));
         }
         Assert.Contains("grogressTxt: (5/5)", Harness.Run("show " + Task + "taskContent"));
-        Assert.NotNull(GameObject.Find(M + "taskTip"));
+        Assert.NotNull(GameObject.Find(Main + "taskTip"));
         double coins = Data.coinNum;
         Harness.Run("click " + Task + "taskContent/missionItem(Clone)/GetBtnObj", "click " + Task + "taskContent/missionItem(Clone)/GetBtnObj");
         Assert.Equal(coins + 2500, Data.coinNum);
         Transform content = GameObject.Find(Task + "taskContent").transform;
         Assert.Equal(1, content.GetChild(content.childCount - 1).GetComponent<MissionItem>().missionData.ID);
-        Assert.Null(GameObject.Find(M + "taskTip"));
+        Assert.Null(GameObject.Find(Main + "taskTip"));
         Assert.Empty(Host.Errors);
     }
 
@@ -239,7 +239,7 @@ public class MenuTests
         Assert.Equal(7, Data.diamondsNum);
         Assert.Equal(4, Data.maxCarLevel);
         Assert.Equal(new[] { 1, 1, 1, 0 }, Levels().Take(4));
-        Assert.Contains("diamondTxt: 7", Harness.Run("show " + M));
+        Assert.Contains("diamondTxt: 7", Harness.Run("show " + Main));
     }
 
     [Fact]
@@ -254,7 +254,7 @@ public class MenuTests
         CarGameController.Instance.AddFreeCar(7, 1);
         double coins = Data.coinNum;
         Harness.Run("click Canvas/Panel/NewCarPanel(Clone)/freeBtn", "open UpSpeedPanel", "click Canvas/Panel/UpSpeedPanel(Clone)/doubleBtn",
-            "click " + M + "awardRoot/AirBagBtn", "click Canvas/Panel/AirBagPanel(Clone)/freeBtn", "open SuperAirBag", "click Canvas/Panel/SuperAirBag(Clone)/freeBtn", "frames 15");
+            "click " + Main + "awardRoot/AirBagBtn", "click Canvas/Panel/AirBagPanel(Clone)/freeBtn", "open SuperAirBag", "click Canvas/Panel/SuperAirBag(Clone)/freeBtn", "frames 15");
         Assert.Equal(new[] { 1, 1, 1, 7, 0 }, Levels().Take(5));
         Assert.Equal(2, Data.diamondsNum);
         Assert.Equal(coins, Data.coinNum);
@@ -309,14 +309,14 @@ public class MenuTests
         Assert.Equal("0-0-0", PlayerPrefs.GetString("missionData1"));
         CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", 2);
         CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", 3);
-        Assert.Null(GameObject.Find(M + "taskTip"));
+        Assert.Null(GameObject.Find(Main + "taskTip"));
         CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", 3);
         CarGameController.EventDispatcher.DispatchEvent<int>("event_updatemission", 3);
         Harness.Run("open TaskPanel", "frames 15");
         MissionItem first = GameObject.Find(Task + "achieveContent").transform.GetChild(0).GetComponent<MissionItem>();
         Assert.Equal(101, first.missionData.ID);
         Assert.Equal("2-1-0", first.saveData);
-        Assert.NotNull(GameObject.Find(M + "taskTip"));
+        Assert.NotNull(GameObject.Find(Main + "taskTip"));
         Harness.Load("Game", keepPrefs: true);
         Assert.Equal("1-0-0", PlayerPrefs.GetString("missionData2"));
         Assert.Contains("grogressTxt: (1/3)", Harness.Run("open TaskPanel", "show " + Task + "taskContent"));

@@ -19,7 +19,7 @@ public static class TJGsa
 
     static void Send(string kind, Param param)
     {
-        string dic = param.dic == null ? "" : " " + string.Join(",", param.dic.Select(p => p.Key + "=" + p.Value));
-        SdkStandIn.Record("TJGsa." + kind + " " + param.id + dic);
+        string fields = param.dic == null ? "" : " " + string.Join(",", param.dic.Select(p => p.Key + "=" + p.Value));
+        SdkStandIn.Record("TJGsa." + kind + " " + param.id + fields);
     }
 }

@@ -79,8 +79,7 @@ namespace UnityEngine
             angularVelocity *= 1f / (1f + angularDrag * dt);
             if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) angularVelocity.y = 0f;
             transform.position += velocity * dt;
-            float a = angularVelocity.sqrMagnitude;
-            if (a > 0f) transform.rotation = Quaternion.Euler(angularVelocity * (dt * Mathf.Rad2Deg)) * transform.rotation;
+            if (angularVelocity.sqrMagnitude > 0f) transform.rotation = Quaternion.Euler(angularVelocity * (dt * Mathf.Rad2Deg)) * transform.rotation;
         }
     }
 
